@@ -49,6 +49,8 @@ namespace UnityEngine
 			Screen.width = 1024; Screen.height = 768;
 			Application.systemLanguage = SystemLanguage.English;
 			Application.loadedLevelName = "";
+			global::FingerGestures.Reset();
+			global::UICamera.Reset();
 		}
 
 		/// <summary>Runs the builder as a scene load does: every object it makes is awoken after it returns,
