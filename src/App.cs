@@ -13,15 +13,15 @@ public class App : MonoBehaviour {
 
     private static App m_Instance;
 
-    private MgrConfig m_MgrConfig;
-    private MgrData m_MgrData;
+    private MgrConfig m_MgrConfig = new MgrConfig();
+    private MgrData m_MgrData = new MgrData();
+    private MgrLevel m_MgrLevel = new MgrLevel();
+    private MgrResource m_MgrResource = new MgrResource();
+    private MgrBundle m_MgrBundle = new MgrBundle();
+    private MgrPrefab m_MgrPrefab = new MgrPrefab();
+    private MgrUnlock m_MgrUnlock = new MgrUnlock();
     private MgrAudio m_MgrAudio;
     private MgrTool m_MgrTool;
-    private MgrLevel m_MgrLevel;
-    private MgrResource m_MgrResource;
-    private MgrBundle m_MgrBundle;
-    private MgrPrefab m_MgrPrefab;
-    private MgrUnlock m_MgrUnlock;
 
     private static App Instance
     {
@@ -32,23 +32,12 @@ public class App : MonoBehaviour {
                 GameObject go = new GameObject("App");
                 DontDestroyOnLoad(go);
                 m_Instance = go.AddComponent<App>();
+                m_Instance.m_MgrAudio = go.AddComponent<MgrAudio>();
+                m_Instance.m_MgrTool = go.AddComponent<MgrTool>();
+                go.AddComponent<FadeScene>();
             }
             return m_Instance;
         }
-    }
-
-    private void Awake()
-    {
-        m_MgrConfig = new MgrConfig();
-        m_MgrData = new MgrData();
-        m_MgrAudio = gameObject.AddComponent<MgrAudio>();
-        m_MgrTool = gameObject.AddComponent<MgrTool>();
-        gameObject.AddComponent<FadeScene>();
-        m_MgrLevel = new MgrLevel();
-        m_MgrResource = new MgrResource();
-        m_MgrBundle = new MgrBundle();
-        m_MgrPrefab = new MgrPrefab();
-        m_MgrUnlock = new MgrUnlock();
     }
 
     public static MgrConfig MgrConfig { get { return Instance.m_MgrConfig; } }

@@ -9,24 +9,24 @@ public class FadeScene : MonoBehaviour {
 
     public const float c_FadeTime = 0.3f;
 
-    private static FadeScene m_Instance;
-    private SpriteRenderer m_Cover;
-
     private void Awake()
     {
-        m_Instance = this;
-        m_Cover = GetComponent<SpriteRenderer>();
-        m_Cover.color = new Color(0, 0, 0, 0);
+        GetComponent<SpriteRenderer>().color = new Color(0, 0, 0, 0);
     }
 
     public static void FadeIn()
     {
-        m_Instance.Fade(1, 0);
+        Cover().Fade(1, 0);
     }
 
     public static void FadeOut()
     {
-        m_Instance.Fade(0, 1);
+        Cover().Fade(0, 1);
+    }
+
+    private static FadeScene Cover()
+    {
+        return App.MgrTool.GetComponent<FadeScene>();
     }
 
     private void Fade(float from, float to)
@@ -37,14 +37,15 @@ public class FadeScene : MonoBehaviour {
 
     private IEnumerator IE_Fade(float from, float to)
     {
-        Color color = m_Cover.color;
+        SpriteRenderer cover = GetComponent<SpriteRenderer>();
+        Color color = cover.color;
         for (float t = 0; t < c_FadeTime; t += Time.deltaTime)
         {
             color.a = Mathf.Lerp(from, to, t / c_FadeTime);
-            m_Cover.color = color;
+            cover.color = color;
             yield return null;
         }
         color.a = to;
-        m_Cover.color = color;
+        cover.color = color;
     }
 }
