@@ -12,7 +12,7 @@ public class MgrTool : MonoBehaviour {
 
     /// <summary>
     /// After the delay, wobbles the object about z for a moment and puts it back as it was. Callers
-    /// pass the length of the scale tween they start with it, so the shake follows that tween.
+    /// that start a scale tween with it pass that tween's length, so the shake follows the tween.
     /// </summary>
     public void TweenShake(GameObject target, float delay)
     {
