@@ -614,6 +614,7 @@ public class DiggerMove : MonoBehaviour
 
 		G_CarBody.rigidbody2D.isKinematic = false;
 		_ControllerState = ControllerStates.NoneController;
+		isStartController = true;
 		_state = PlayerStates.Idle;
 		// A finger already down when the delay ends is treated as a new press, so the player does
 		// not have to lift and tap again.

@@ -53,9 +53,9 @@ public class DiggerRandomInit : MonoBehaviour {
                 FadeScene.FadeIn();
             },true));
         }
-        // The car starts with no controller, so it takes no input until something else hands it
-        // control.
+        // The car starts with no controller; the engine start hands it to the player 0.8 s later.
         DM._ControllerState = DiggerMove.ControllerStates.NoneController;
+        DM.CarDrivingAudioChange(4);
     }
 
     void GetCarWheelsInfo() {
