@@ -15,6 +15,7 @@ public class MgrPrefab {
     public void CreateNumLockView(Action passed)
     {
         GameObject go = new GameObject("NumLockView");
+        go.AddComponent<UIPanel>();
         go.AddComponent<Animator>();
         NumLockView view = go.AddComponent<NumLockView>();
         view._Close = Child(go, "Close");
@@ -42,6 +43,7 @@ public class MgrPrefab {
         UnlockView.ProductID = c_ProductID;
         App.MgrUnlock._PurchasedHandle = purchased;
         GameObject go = new GameObject("UnlockView");
+        go.AddComponent<UIPanel>();
         UnlockView view = go.AddComponent<UnlockView>();
         view._Close = Child(go, "Close");
         view._Get = Child(go, "Get");

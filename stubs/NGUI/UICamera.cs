@@ -11,9 +11,19 @@ public class UICamera : MonoBehaviour
 
 	static bool s_Dragged;
 
+	// A scene object gets no touch while the main camera's UICamera is disabled (a view is open over
+	// the scene); objects under a UIPanel belong to the views' own UI and still do.
+	static bool Blocked(GameObject go)
+	{
+		Camera main = Camera.main;
+		UICamera scene = main == null ? null : main.GetComponent<UICamera>();
+		return scene != null && !scene.enabled && go.GetComponentInParent<UIPanel>() == null;
+	}
+
 	// Host: a finger comes down on go.
 	public static void Press(GameObject go)
 	{
+		if (Blocked(go)) return;
 		hoveredObject = go;
 		s_Dragged = false;
 		go.SendMessage("OnPress", true);
@@ -22,6 +32,7 @@ public class UICamera : MonoBehaviour
 	// Host: the pressed finger moves by delta (screen pixels) over go.
 	public static void Drag(GameObject go, Vector2 delta)
 	{
+		if (Blocked(go)) return;
 		if (!s_Dragged)
 		{
 			s_Dragged = true;
@@ -33,6 +44,7 @@ public class UICamera : MonoBehaviour
 	// Host: the finger lifts off go; it is a click if it did not drag since the press.
 	public static void Release(GameObject go)
 	{
+		if (Blocked(go)) return;
 		go.SendMessage("OnPress", false);
 		if (!s_Dragged) go.SendMessage("OnClick");
 	}
