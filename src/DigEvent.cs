@@ -111,9 +111,11 @@ public class DigEvent : MonoBehaviour {
 	void OnTriggerStay2D(Collider2D other)            
 	{
 		// This runs every physics step while touching gems. Tools01 spins only while _DigGems is
-		// set by a leftward drag; the others animate only while dragging.
+		// set by a leftward drag; the others animate only while dragging. isTriggerAni follows the
+		// same rule, so gems break (TestGemsDestroy) only while a dig clip runs.
 		if (other.tag == "Gems")
 		{
+			DiggerMove.isTriggerAni = _Type == ToolsType.Tools01 ? _DigGems : _Drag;
 			if (_Type == ToolsType.Tools01 && _DigGems)
 			{
 				_ToolsAni.SetBool("IsBack",false);
@@ -189,6 +191,7 @@ public class DigEvent : MonoBehaviour {
 			
 			_DigGems   = false;
 			_Drag      = false;
+			DiggerMove.isTriggerAni = false;
 		}
 	}
 

@@ -782,9 +782,9 @@ public class DiggerMove : MonoBehaviour
 		m_DigEvent._Target = G_OnClickGemsParent.transform;
 		_state = PlayerStates.Mine;
 
-		// The tool's starting tilt depends on the tool type and the heap type. A tool that is not
-		// of type Down gets no turn for a Down heap.
-		if (m_DigEvent._Type == ActionType.Down)
+		// The tool's starting tilt depends on the tool type and the heap type. For a Down heap
+		// Tools01 turns 30 degrees and any other tool not at all; for an Up heap every tool turns 60.
+		if (m_DigEvent._Type == DigEvent.ToolsType.Tools01)
 		{
 			if (m_DigGemEvent._Type == TestDigGemEvent.GlodType.Down)
 			{
@@ -795,7 +795,7 @@ public class DiggerMove : MonoBehaviour
 				iTween.rotateAdd(m_DigEvent.gameObject, 0.5f, 0f, new Vector3(0, 0, 60));
 			}
 		}
-		else if (m_DigEvent._Type != ActionType.Down)
+		else if (m_DigEvent._Type != DigEvent.ToolsType.Tools01)
 		{
 			if (m_DigGemEvent._Type == TestDigGemEvent.GlodType.Up)
 			{
