@@ -106,16 +106,10 @@ public class iTween : MonoBehaviour
 		if (m_Kind == Kind.Rotate && !m_Add)
 		{
 			// Start from the angle that is the short way round from the target.
-			m_From = new Vector3(m_To.x - DeltaAngle(current.x, m_To.x),
-			                     m_To.y - DeltaAngle(current.y, m_To.y),
-			                     m_To.z - DeltaAngle(current.z, m_To.z));
+			m_From = new Vector3(m_To.x - Mathf.DeltaAngle(current.x, m_To.x),
+			                     m_To.y - Mathf.DeltaAngle(current.y, m_To.y),
+			                     m_To.z - Mathf.DeltaAngle(current.z, m_To.z));
 		}
-	}
-
-	// The turn from a to b in degrees, between -180 and 180.
-	static float DeltaAngle(float a, float b)
-	{
-		return Mathf.Repeat(b - a + 180f, 360f) - 180f;
 	}
 
 	Vector3 Current()

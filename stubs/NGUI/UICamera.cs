@@ -9,12 +9,16 @@ public class UICamera : MonoBehaviour
 	// The object under the current touch; set by Press.
 	public static GameObject hoveredObject;
 
-	static bool s_Dragged;
+	// Each touch's pressed object, and whether it has dragged since its press.
+	static readonly System.Collections.Generic.Dictionary<GameObject, bool> s_Pressed = new System.Collections.Generic.Dictionary<GameObject, bool>();
 
-	// A scene object gets no touch while the main camera's UICamera is disabled (a view is open over
-	// the scene); objects under a UIPanel belong to the views' own UI and still do.
+	// No touch reaches an inactive object, nor one whose colliders are all switched off (nothing for
+	// the ray to hit). A scene object gets no touch while the main camera's UICamera is disabled (a
+	// view is open over the scene); objects under a UIPanel belong to the views' own UI and still do.
 	static bool Blocked(GameObject go)
 	{
+		Collider2D[] colliders = go.GetComponents<Collider2D>();
+		if (!go.activeInHierarchy || (colliders.Length > 0 && System.Array.TrueForAll(colliders, c => !c.enabled))) return true;
 		Camera main = Camera.main;
 		UICamera scene = main == null ? null : main.GetComponent<UICamera>();
 		return scene != null && !scene.enabled && go.GetComponentInParent<UIPanel>() == null;
@@ -24,29 +28,33 @@ public class UICamera : MonoBehaviour
 	public static void Press(GameObject go)
 	{
 		if (Blocked(go)) return;
+		s_Pressed[go] = false;
 		hoveredObject = go;
-		s_Dragged = false;
 		go.SendMessage("OnPress", true);
 	}
 
-	// Host: the pressed finger moves by delta (screen pixels) over go.
+	// Host: the pressed finger moves by delta (screen pixels); as in NGUI, the pressed object gets it.
 	public static void Drag(GameObject go, Vector2 delta)
 	{
-		if (Blocked(go)) return;
-		if (!s_Dragged)
+		bool dragged;
+		if (!s_Pressed.TryGetValue(go, out dragged)) return;
+		if (!dragged)
 		{
-			s_Dragged = true;
+			s_Pressed[go] = true;
 			go.SendMessage("OnDragStart");
 		}
 		go.SendMessage("OnDrag", delta);
 	}
 
-	// Host: the finger lifts off go; it is a click if it did not drag since the press.
+	// Host: the finger lifts off go. The pressed object always hears the release; it is a click if it
+	// did not drag since the press and can still be hit.
 	public static void Release(GameObject go)
 	{
-		if (Blocked(go)) return;
+		bool dragged;
+		if (!s_Pressed.TryGetValue(go, out dragged)) return;
+		s_Pressed.Remove(go);
 		go.SendMessage("OnPress", false);
-		if (!s_Dragged) go.SendMessage("OnClick");
+		if (!dragged && !Blocked(go)) go.SendMessage("OnClick");
 	}
 
 	// Host: a press and release without a drag.
@@ -60,6 +68,6 @@ public class UICamera : MonoBehaviour
 	internal static void Reset()
 	{
 		hoveredObject = null;
-		s_Dragged = false;
+		s_Pressed.Clear();
 	}
 }
