@@ -5,27 +5,28 @@ using UnityEngine;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// Loads assets from asset bundles, keeping each opened bundle until it is unloaded.
+/// Loads the car parts from the "Parts" asset bundle, keeping it open until it is unloaded.
 /// </summary>
 public class MgrBundle {
 
+    private const string c_PartsBundle = "Parts";
     private Dictionary<string, AssetBundle> m_Bundles = new Dictionary<string, AssetBundle>();
 
     /// <summary>
-    /// Loads the named asset from the bundle (its file name, URL-safe) and calls back with it once
-    /// it is there; keepBundle false unloads the bundle after, keeping the loaded asset.
+    /// Loads the asset (its URL-safe name in the bundle; partName is the part's own name) and calls
+    /// back with it once it is there; keepBundle false unloads the bundle after, keeping the asset.
     /// </summary>
-    public IEnumerator IE_LoadAsset<T>(string bundleName, string assetName, Action<Object> callback, bool keepBundle) where T : Object
+    public IEnumerator IE_LoadAsset<T>(string assetName, string partName, Action<Object> callback, bool keepBundle) where T : Object
     {
         AssetBundle bundle;
-        if (!m_Bundles.TryGetValue(bundleName, out bundle))
+        if (!m_Bundles.TryGetValue(c_PartsBundle, out bundle))
         {
-            bundle = AssetBundle.CreateFromFile(bundleName);
-            m_Bundles[bundleName] = bundle;
+            bundle = AssetBundle.CreateFromFile(c_PartsBundle);
+            m_Bundles[c_PartsBundle] = bundle;
         }
         AssetBundleRequest request = bundle.LoadAsync(assetName, typeof(T));
         yield return request;
-        if (!keepBundle) Unload(bundleName, false);
+        if (!keepBundle) Unload(c_PartsBundle, false);
         callback(request.asset);
     }
 

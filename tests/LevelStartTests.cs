@@ -30,7 +30,7 @@ public class LevelStartTests : GameTest
 		{
 			GameObject asset = Host.Prefab(part);
 			asset.AddComponent<SpriteRenderer>().sprite = new Sprite(part);
-			Host.RegisterBundle(WWW.EscapeURL(part).Replace("%", ""), part, asset);
+			Host.RegisterBundle("Parts", WWW.EscapeURL(part).Replace("%", ""), asset);
 		}
 		DiggerMove dm = LevelScene.Build(l => App.MgrConfig._AssetType = AssetType.Bundle).Car;
 		SpriteRenderer cover = Object.FindObjectOfType<FadeScene>().GetComponent<SpriteRenderer>();

@@ -122,7 +122,7 @@ namespace UnityEngine
 			if (d > 359.9995) d = 0;
 			return (float)d;
 		}
-		Quaternion Normalized()
+		internal Quaternion Normalized()
 		{
 			float m = (float)Math.Sqrt(x * x + y * y + z * z + w * w);
 			return m < 1e-9f ? identity : new Quaternion(x / m, y / m, z / m, w / m);
