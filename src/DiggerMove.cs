@@ -681,7 +681,8 @@ public class DiggerMove : MonoBehaviour
 			F_DistanceX = Mathf.Abs(v3_GemsPos.x - G_CarBody.transform.position.x - F_Offest);
 
 			// If the heap is 5 or more units away vertically, the car cannot reach it. The trip is
-			// cancelled, the heap goes back to its animation, and Home is shown again.
+			// cancelled, the heap goes back to its animation, and Home is shown again; the car and Home
+			// take touches again at once.
 			float F_Juli = Mathf.Abs(v3_GemsPos.y - G_CarBody.transform.position.y);
 			if (F_Juli >= 5)
 			{
@@ -689,9 +690,11 @@ public class DiggerMove : MonoBehaviour
 				_ControllerState = ControllerStates.InertiaController;
 				_state = PlayerStates.Idle;
 				clickNumber = 1;
+				isStartController = true;
 				m_DigGemEvent._GlodAni.Play("GemAnimation");
 
 				m_Home.SetActive(true);
+				m_Home.GetComponent<Collider2D>().enabled = true;
 				Home home = m_Home.GetComponent<Home>();
 				home.ShowLock();
 				TweenScale.Begin(m_BackButton, 0.3f, new Vector3(0, 0, 0));
