@@ -160,7 +160,8 @@ public class Water : MonoBehaviour
             this.m_Velocities[i] = 0;
         }
 
-        Mesh mesh = new Mesh();
+        // FixedUpdate below writes to _Mesh: a fresh MeshFilter has none yet.
+        Mesh mesh = this._Mesh = new Mesh();
 
         this.m_Vectors = new Vector3[_NodeCount * 2];
 
