@@ -106,7 +106,13 @@ namespace UnityEngine
 		public float angularDrag { get; set; } = 0.05f;
 		public float gravityScale { get; set; } = 1;
 		public bool isKinematic { get; set; }
-		public bool fixedAngle { get; set; }
+		bool m_FixedAngle;
+		/// <summary>Changing it stops the body's spin, as the physics engine's fixed rotation does.</summary>
+		public bool fixedAngle
+		{
+			get { return m_FixedAngle; }
+			set { if (m_FixedAngle != value) angularVelocity = 0; m_FixedAngle = value; }
+		}
 		public Vector2 centerOfMass { get; set; }
 		public void AddForce(Vector2 force) { if (!isKinematic) velocity += force * (Time.fixedDeltaTime / mass); }
 		public void AddTorque(float torque) { if (!isKinematic && !fixedAngle) angularVelocity += torque * Time.fixedDeltaTime / mass; }
