@@ -9,7 +9,7 @@ using UnityEngine;
 static class Program
 {
 	static GameObject s_Effect, s_Body, s_WheelA, s_WheelB, s_BigArm, s_SmallArm, s_Tool;
-	static GameObject s_Select, s_LeftWheel, s_RightWheel, s_BigArmSocket, s_SmallArmSocket, s_ToolSocket, s_Digger;
+	static GameObject s_Select, s_LeftWheel, s_RightWheel, s_BigArmSocket, s_SmallArmSocket, s_ToolSocket, s_Digger, s_Conveyor;
 	static int s_Heard;
 
 	static void Main()
@@ -95,7 +95,7 @@ static class Program
 	// A conveyor group: the slide moves it along x; only the body's group is out at the start.
 	static GameObject Group(string name, float x)
 	{
-		GameObject go = Obj(name, null, x, 0);
+		GameObject go = Obj(name, s_Conveyor, x, 0);
 		go.AddComponent<BoxCollider2D>();
 		go.SetActive(x == 20);
 		return go;
@@ -168,10 +168,11 @@ static class Program
 		s_ToolSocket.AddComponent<TopToolCollider>().G_PartEffect = s_Effect;
 		s_Digger.AddComponent<WaitTimeAni>().G_Wheels = new[] { s_LeftWheel, s_RightWheel };
 
-		// The conveyor: one group of parts for each step, spaced 20 apart.
-		GameObject conveyor = Obj("Conveyor_Entirety", null, 0, 0);
-		MenusChangeTools tools = conveyor.AddComponent<MenusChangeTools>();
-		tools.G_ConveyorBG = Obj("ConveyorBG", conveyor, 20, 0, "conveyor");
+		// The conveyor: one group of parts for each step, spaced 20 apart (the locks of paid parts would sit
+		// under it, the MS_Assembly's _LockRoot).
+		s_Conveyor = Obj("Conveyor_Entirety", null, 0, 0);
+		MenusChangeTools tools = s_Conveyor.AddComponent<MenusChangeTools>();
+		tools.G_ConveyorBG = Obj("ConveyorBG", s_Conveyor, 20, 0, "conveyor");
 		tools.G_CarBody = Group("Bodies", 20);
 		tools.G_Wheels = Group("Wheels", 40);
 		tools.G_BigArm = Group("BigArms", 60);
@@ -190,6 +191,6 @@ static class Program
 		s_SmallArm = Part<MenusSmallDragEvent>("吊臂小1", tools.G_SmallArm);
 		s_Tool = Part<MenusTopDragEvent>("工具1", tools.G_TopTool);
 
-		Obj("MS_Assembly", null, 0, 0).AddComponent<MS_Assembly>()._LockRoot = conveyor;
+		Obj("MS_Assembly", null, 0, 0).AddComponent<MS_Assembly>()._LockRoot = s_Conveyor;
 	}
 }
