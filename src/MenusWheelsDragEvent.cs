@@ -202,9 +202,8 @@ public class MenusWheelsDragEvent : MonoBehaviour {
 	{
 		IsDrag.IsDraging = false;
 		LeftWheelsCollider._StartInstall = true;
-		// isInstall is cleared here but set to true in Binding_Right. The slot's Update only calls
-		// ChangeSprite while isInstall is true.
-		LeftWheelsCollider.isInstall = false;
+		// The slot's Update only calls ChangeSprite while isInstall is true.
+		LeftWheelsCollider.isInstall = true;
 		LeftWheelsCollider.Left_Trigger.enabled = false;
 		if(G_DragObject != null)
 			G_DragObject.GetComponent<CircleCollider2D>().enabled = false;

@@ -164,10 +164,11 @@ public class UnlockView : MonoBehaviour {
 
                 };
                 // In these builds the restore button acts as a later button and closes like the
-                // close button, but leaves the scene lock in place.
+                // close button.
                 UIEventListener.Get(_Restore).onClick += (go) =>
                 {
                     App.MgrAudio.MultPlay("button_press", 1, 1);
+                    App.MgrScene.Unlock();
                     if (m_CloseMode == CloseMode.ReturnTitle)
                     {
                         App.MgrLevel.Load("Title", 0, LoadType.LoadingCacheStreamFadeAsync);
@@ -192,6 +193,7 @@ public class UnlockView : MonoBehaviour {
                 UIEventListener.Get(_Restore).onClick += (go) =>
                 {
                     App.MgrAudio.MultPlay("button_press", 1, 1);
+                    App.MgrScene.Unlock();
                     if (m_CloseMode == CloseMode.ReturnTitle)
                     {
                         App.MgrLevel.Load("Title", 0, LoadType.LoadingCacheStreamFadeAsync);
