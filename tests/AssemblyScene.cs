@@ -12,15 +12,7 @@ public class AssemblyScene
 	public GameObject Select, LeftWheel, RightWheel, BigArmSocket, SmallArmSocket, ToolSocket;
 	GameObject m_Effect;
 
-	public AssemblyScene(bool pay = false)
-	{
-		// A fresh process: the scripts' statics start at their (default) values.
-		foreach (System.Type t in new[] { typeof(IsDrag), typeof(DiggerDemoSelect), typeof(LeftWheelsCollider), typeof(RightWheelsCollider),
-			typeof(BigArmCollider), typeof(SmallArmCollider), typeof(TopToolCollider), typeof(CursorPosition), typeof(WaitTimeAni) })
-			foreach (System.Reflection.FieldInfo f in t.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public))
-				f.SetValue(null, f.FieldType.IsValueType ? System.Activator.CreateInstance(f.FieldType) : null);
-		Host.Build(() => Build(pay));
-	}
+	public AssemblyScene(bool pay = false) { Host.Build(() => Build(pay)); }
 
 	static GameObject Obj(string name, GameObject parent, float x, float y, string sprite = null)
 	{
