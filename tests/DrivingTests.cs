@@ -49,7 +49,6 @@ public class DrivingTests : GameTest
 		if (!skids) return;
 		Assert.Equal("digger_brakes", Host.PlayedSounds.Last());
 		Assert.True(l.Car.G_HandbrakeSmoke_Big.transform.GetChild(0).GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("SmokeAni"));
-		Spin(0);
 		Host.Run(0.7f);
 		Assert.Equal(S.Handbrake, l.Car._state);
 		Host.Run(0.1f);

@@ -40,6 +40,10 @@ public class LevelStartTests : GameTest
 		Assert.Equal(1, cover.color.a);
 		Host.Run(0.4f);
 		Assert.Equal(0, cover.color.a);
+		Host.Run(4.5f);
+		Assert.NotNull(AssetBundle.CreateFromFile("Parts"));
+		Host.Run(0.1f);
+		Assert.Null(AssetBundle.CreateFromFile("Parts"));
 	}
 
 	[Theory]
