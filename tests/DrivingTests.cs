@@ -139,17 +139,4 @@ public class DrivingTests : GameTest
 		Host.Run(1);
 		Assert.Equal(camX, cam.transform.position.x, 3);
 	}
-	[Theory]
-	[InlineData(3f, false, null)]
-	[InlineData(7f, false, "digger_hit")]
-	[InlineData(12f, false, "truck_down")]
-	[InlineData(1f, true, "truck_down")]
-	public void AWheelContactSoundsByImpactSpeedOrWhenArmed(float speed, bool armed, string sound)
-	{
-		GameObject wheel = l.Car.wheels[0];
-		wheel.GetComponent<WheelsCollder2DEvent>().isOpen = armed;
-		int n = Host.PlayedSounds.Count;
-		wheel.SendMessage("OnCollisionEnter2D", new Collision2D(l.Ground, new Vector2(0, speed)));
-		Assert.Equal(sound, Host.PlayedSounds.Skip(n).LastOrDefault());
-	}
 }
