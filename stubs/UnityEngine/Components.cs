@@ -68,7 +68,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float orthographicSize { get; set; } = 5;
-		public bool orthographic { get; set; } = true;
 		public float aspect { get { return Screen.width / (float)Screen.height; } }
 		/// <summary>The first active camera tagged "MainCamera".</summary>
 		public static Camera main
@@ -132,7 +131,6 @@ namespace UnityEngine
 	public class Collider2D : Behaviour
 	{
 		public bool isTrigger { get; set; }
-		public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
 	}
 	public class BoxCollider2D : Collider2D
 	{
@@ -156,9 +154,6 @@ namespace UnityEngine
 			this.relativeVelocity = relativeVelocity;
 		}
 		public GameObject gameObject { get; private set; }
-		public Transform transform { get { return gameObject.transform; } }
-		public Collider2D collider { get { return gameObject.GetComponent<Collider2D>(); } }
-		public Rigidbody2D rigidbody { get { return gameObject.GetComponent<Rigidbody2D>(); } }
 		public Vector2 relativeVelocity { get; private set; }
 	}
 
@@ -171,7 +166,6 @@ namespace UnityEngine
 		public void Play(string stateName) { m_State = stateName; }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(m_State); }
 		public void SetBool(string name, bool value) { m_Bools[name] = value; }
-		public bool GetBool(string name) { bool v; return m_Bools.TryGetValue(name, out v) && v; }
 	}
 
 	public struct AnimatorStateInfo
@@ -199,7 +193,6 @@ namespace UnityEngine
 		public float volume { get; set; } = 1;
 		public float pitch { get; set; } = 1;
 		public float time { get; set; }
-		public bool mute { get; set; }
 		public bool isPlaying
 		{
 			get
@@ -216,7 +209,6 @@ namespace UnityEngine
 			Host.PlayedSounds.Add(clip == null ? "" : clip.name);
 		}
 		public void Stop() { m_Playing = false; time = 0; }
-		public void PlayOneShot(AudioClip c) { Host.PlayedSounds.Add(c == null ? "" : c.name); }
 	}
 
 	public class ParticleSystemRenderer : Renderer { }

@@ -43,7 +43,6 @@ namespace UnityEngine
 			s_Scenes.Clear(); s_Resources.Clear(); s_Bundles.Clear(); s_Deferred.Clear();
 			PlayedSounds.Clear(); OpenedURLs.Clear(); LoadedLevels.Clear();
 			s_Building = 0; s_Time = 0; s_FixedTime = 0; s_Frame = 0; s_InFixed = false;
-			Time.timeScale = 1;
 			PlayerPrefs.DeleteAll();
 			Input.mousePosition = Vector3.zero;
 			Screen.width = 1024; Screen.height = 768;
@@ -97,8 +96,8 @@ namespace UnityEngine
 		static void Frame(float dt)
 		{
 			s_Frame++;
-			s_Time += dt * Time.timeScale;
-			Time.deltaTime = dt * Time.timeScale;
+			s_Time += dt;
+			Time.deltaTime = dt;
 			RunStarts();
 			while (s_FixedTime + Time.fixedDeltaTime <= s_Time + 1e-6)
 			{

@@ -15,7 +15,6 @@ namespace UnityEngine
 		readonly int m_ID = ++s_NextID;
 
 		public virtual string name { get { return m_Name; } set { m_Name = value; } }
-		public int GetInstanceID() { return m_ID; }
 
 		internal static bool Alive(Object o) { return !ReferenceEquals(o, null) && !o.m_Destroyed; }
 		public static implicit operator bool(Object o) { return Alive(o); }
@@ -156,17 +155,11 @@ namespace UnityEngine
 		{
 			return Host.SceneObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
 		}
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			return Host.SceneObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
-		}
 
 		public Rigidbody2D rigidbody2D { get { return GetComponent<Rigidbody2D>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-		public Collider2D collider2D { get { return GetComponent<Collider2D>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 	}
 
 	public class Component : Object
@@ -196,8 +189,6 @@ namespace UnityEngine
 		public Renderer renderer { get { return this is ParticleSystem ? GetComponent<ParticleSystemRenderer>() : m_GameObject.renderer; } }
 		public Camera camera { get { return m_GameObject.camera; } }
 		public ParticleSystem particleSystem { get { return m_GameObject.particleSystem; } }
-		public Collider2D collider2D { get { return m_GameObject.collider2D; } }
-		public AudioSource audio { get { return m_GameObject.audio; } }
 	}
 
 	public class Behaviour : Component
@@ -223,8 +214,6 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine); }
 		public void StopAllCoroutines() { Host.StopCoroutines(this); }
 		public void Invoke(string methodName, float time) { Host.AddInvoke(this, methodName, time); }
-		public void CancelInvoke() { Host.CancelInvokes(this, null); }
-		public void CancelInvoke(string methodName) { Host.CancelInvokes(this, methodName); }
 		public static void print(object message) { Debug.Log(message); }
 	}
 
@@ -253,7 +242,6 @@ namespace UnityEngine
 				m_LocalScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
 			}
 		}
-		public void SetParent(Transform p) { parent = p; }
 		public Transform root { get { Transform t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
 		public int childCount { get { return m_Children.Count; } }
 		public Transform GetChild(int index) { return m_Children[index]; }
@@ -268,6 +256,7 @@ namespace UnityEngine
 			}
 			return t;
 		}
+
 		public IEnumerator GetEnumerator() { return m_Children.ToList().GetEnumerator(); }
 
 		public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
@@ -296,7 +285,6 @@ namespace UnityEngine
 			Vector3 s = lossyScale, v = Quaternion.Inverse(rotation) * (p - position);
 			return new Vector3(Div(v.x, s.x), Div(v.y, s.y), Div(v.z, s.z));
 		}
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 		/// <summary>Moves along the object's own axes, as Unity's one-argument Translate does.</summary>
 		public void Translate(Vector3 translation) { position += rotation * translation; }
 		public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers); }

@@ -11,8 +11,6 @@ namespace UnityEngine
 		public static float deltaTime { get { return Host.s_InFixed ? fixedDeltaTime : s_DeltaTime; } internal set { s_DeltaTime = value; } }
 		static float s_DeltaTime;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float timeScale { get; set; } = 1;
-		public static int frameCount { get { return Host.s_Frame; } }
 	}
 
 	public static class Input
@@ -44,12 +42,8 @@ namespace UnityEngine
 		static T Get<T>(string key, T fallback) { object v; return s_Values.TryGetValue(key, out v) && v is T ? (T)v : fallback; }
 		public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
 		public static void SetInt(string key, int value) { s_Values[key] = value; }
-		public static float GetFloat(string key, float defaultValue = 0) { return Get(key, defaultValue); }
-		public static void SetFloat(string key, float value) { s_Values[key] = value; }
 		public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
 		public static void SetString(string key, string value) { s_Values[key] = value; }
-		public static bool HasKey(string key) { return s_Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { s_Values.Remove(key); }
 		public static void DeleteAll() { s_Values.Clear(); }
 		public static void Save() { }
 	}
@@ -113,8 +107,6 @@ namespace UnityEngine
 	}
 	public class AsyncOperation : YieldInstruction
 	{
-		public bool isDone { get { return true; } }
-		public float progress { get { return 1; } }
 	}
 	public class AssetBundleRequest : AsyncOperation
 	{
