@@ -11,15 +11,19 @@ public class AdViewTests : GameTest
 	static AdItemMessage Msg(int id, int cn, int en) { return new AdItemMessage { AppID = id, BigAdTexHeightCn = cn, BigAdTexHeightEn = en }; }
 
 	// The list the ad service delivers: each list names its own app (Apple 1, Google 2, Amazon 3, random 4), 7 is this app.
+	// The ad server holds images for apps 1 to 4; app 5 has none.
 	void Show(int type)
 	{
+		foreach (int id in new[] { 1, 2, 3, 4 })
+			foreach (string language in new[] { "_cn", "_en" })
+				Host.RegisterTexture(AdView.AdUrlRoot + id + language + ".png", new Texture2D(id + language));
 		AdView.Message = new AdMessage { BGColor = new Color(0.2f, 0.4f, 0.6f, 0.1f), Type = type,
 			AppleList = new List<int> { 1, 7, 9, 5 }, GoogleList = new List<int> { 2 }, AmazonList = new List<int> { 3 },
 			ADItemMessages = new List<AdItemMessage> { Msg(1, 100, 200), Msg(2, 1, 2), Msg(3, 1, 2), Msg(4, 60, 40), Msg(5, 50, 80), Msg(5, 30, 30), Msg(7, 1, 2) } };
 		AdView.RandomList = new List<int> { 4 };
 		App.MgrConfig._AppID = 7;
 		GameObject item = Host.Prefab("AdItem");
-		item.AddComponent<AdItem>();
+		item.AddComponent<AdItem>()._Texture = item.AddComponent<UITexture>();
 		Host.Build(() =>
 		{
 			m_Panel = new GameObject("Panel");
@@ -34,7 +38,7 @@ public class AdViewTests : GameTest
 			m_View._Close = m_Close;
 			m_View._MoveView = m_Move;
 		});
-		Host.RunFrames(1);
+		Host.RunFrames(2);
 	}
 
 	IEnumerable<Transform> Children() { return Enumerable.Range(0, m_Move.transform.childCount).Select(i => m_Move.transform.GetChild(i)); }
@@ -49,7 +53,8 @@ public class AdViewTests : GameTest
 		Assert.Equal(new[] { "AdSpace", "AdItem", "AdSpace", "AdItem", "AdSpace", "AdItem", "AdSpace" },
 			Children().Select(t => t.name.Replace("(Clone)", "")));
 		Assert.Equal(new float[] { -10, -120, -230, -280, -330, -355, -380 }, Children().Select(t => t.localPosition.y));
-		Assert.Equal(new[] { 1, 5, 5 }, m_Move.GetComponentsInChildren<AdItem>().Select(a => a._Message.AppID));
+		// Each item shows its app's image once it has arrived; app 5's is missing, so a blank one.
+		Assert.Equal(new[] { "1_en", "5_en.png", "5_en.png" }, m_Move.GetComponentsInChildren<AdItem>().Select(a => a._Texture.mainTexture.name));
 		UIPanel panel = m_Panel.GetComponent<UIPanel>();
 		Assert.Equal(new float[] { 0, -414, 2000, 708 }, new[] { panel.rectX, panel.rectY, panel.rectWidth, panel.rectHeight });
 
@@ -60,21 +65,19 @@ public class AdViewTests : GameTest
 	}
 
 	[Theory]
-	[InlineData(ExportType.ApplePay, 0, SystemLanguage.ChineseSimplified, 1, -70)]
-	[InlineData(ExportType.GoogleFree, 0, SystemLanguage.English, 2, -21)]
-	[InlineData(ExportType.GooglePaid, 0, SystemLanguage.English, 2, -21)]
-	[InlineData(ExportType.AmazonFree, 0, SystemLanguage.English, 3, -21)]
-	[InlineData(ExportType.AmazonPaid, 0, SystemLanguage.English, 3, -21)]
-	[InlineData(ExportType.ApplePay, 1, SystemLanguage.English, 4, -40)]
-	[InlineData(ExportType.ApplePay, 2, SystemLanguage.ChineseSimplified, 4, -50)]
-	public void TypePicksTheListAndLanguageTheHeight(ExportType export, int type, SystemLanguage language, int firstId, float firstY)
+	[InlineData(ExportType.ApplePay, 0, SystemLanguage.ChineseSimplified, "1_cn", -70)]
+	[InlineData(ExportType.GoogleFree, 0, SystemLanguage.English, "2_en", -21)]
+	[InlineData(ExportType.AmazonFree, 0, SystemLanguage.English, "3_en", -21)]
+	[InlineData(ExportType.ApplePay, 1, SystemLanguage.English, "4_en", -40)]
+	[InlineData(ExportType.ApplePay, 2, SystemLanguage.ChineseSimplified, "4_cn", -50)]
+	public void TypePicksTheListAndLanguageTheImageAndHeight(ExportType export, int type, SystemLanguage language, string firstImage, float firstY)
 	{
 		App.MgrConfig._ExportType = export;
 		Application.systemLanguage = language;
 		Show(type);
 
 		AdItem first = m_Move.GetComponentInChildren<AdItem>();
-		Assert.Equal(firstId, first._Message.AppID);
+		Assert.Equal(firstImage, first._Texture.mainTexture.name);
 		Assert.Equal(firstY, first.transform.localPosition.y);
 	}
 

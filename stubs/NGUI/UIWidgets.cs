@@ -1,5 +1,5 @@
 // Stands in for NGUI's widgets and panel: UIWidget (color, alpha), UISprite (atlas, spriteName),
-// UIAtlas and UISpriteData, UITexture, UILabel (text) and UIPanel (SetRect). Nothing is drawn:
+// UIAtlas and UISpriteData, UITexture (mainTexture), UILabel (text) and UIPanel (SetRect). Nothing is drawn:
 // they hold what the scripts set, for the scripts and the host to read back.
 using System.Collections.Generic;
 using UnityEngine;
@@ -38,6 +38,7 @@ public class UISpriteData
 
 public class UITexture : UIWidget
 {
+	public Texture mainTexture;
 }
 
 public class UILabel : UIWidget

@@ -40,6 +40,15 @@ namespace UnityEngine
 		public Sprite(string name) { this.name = name; }
 	}
 
+	public class Texture : Object
+	{
+	}
+
+	public class Texture2D : Texture
+	{
+		public Texture2D(string name) { this.name = name; }
+	}
+
 	public class Material : Object
 	{
 		public Shader shader { get; set; }

@@ -20,6 +20,7 @@ namespace UnityEngine
 		static readonly Dictionary<string, Action> s_Scenes = new Dictionary<string, Action>();
 		internal static readonly Dictionary<string, Object> s_Resources = new Dictionary<string, Object>();
 		internal static readonly Dictionary<string, AssetBundle> s_Bundles = new Dictionary<string, AssetBundle>();
+		internal static readonly Dictionary<string, Texture2D> s_Textures = new Dictionary<string, Texture2D>();
 		static readonly List<Component> s_Deferred = new List<Component>();
 		static readonly Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
 		static int s_Building;
@@ -40,7 +41,7 @@ namespace UnityEngine
 			foreach (GameObject go in s_Objects) { go.m_Destroyed = true; foreach (Component c in go.m_Components) c.m_Destroyed = true; }
 			foreach (Object o in s_Resources.Values) o.m_Destroyed = true;
 			s_Objects.Clear(); s_Components.Clear(); s_Destroys.Clear(); s_Routines.Clear(); s_Invokes.Clear();
-			s_Scenes.Clear(); s_Resources.Clear(); s_Bundles.Clear(); s_Deferred.Clear();
+			s_Scenes.Clear(); s_Resources.Clear(); s_Bundles.Clear(); s_Textures.Clear(); s_Deferred.Clear();
 			PlayedSounds.Clear(); OpenedURLs.Clear(); LoadedLevels.Clear();
 			s_Building = 0; s_Time = 0; s_FixedTime = 0; s_Frame = 0; s_InFixed = false;
 			PlayerPrefs.DeleteAll();
@@ -79,6 +80,8 @@ namespace UnityEngine
 			if (!s_Bundles.TryGetValue(bundleName, out b)) s_Bundles[bundleName] = b = new AssetBundle { name = bundleName };
 			b.m_Assets[assetName] = asset;
 		}
+		/// <summary>What a WWW for this URL gives: the ad server's images.</summary>
+		public static void RegisterTexture(string url, Texture2D texture) { s_Textures[url] = texture; }
 		/// <summary>A GameObject that is an asset: no messages, not found by Find, kept across loads.</summary>
 		public static GameObject Prefab(string name)
 		{

@@ -120,8 +120,16 @@ namespace UnityEngine
 		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
 	}
 
-	public class WWW
+	/// <summary>Opens no connection (the ad server is not here): done on the next frame, it gives the texture
+	/// the host registered for the URL, else a blank placeholder texture named after the file.</summary>
+	public class WWW : YieldInstruction
 	{
+		readonly string m_URL;
+		public WWW(string url) { m_URL = url; }
+		public Texture2D texture
+		{
+			get { Texture2D t; return Host.s_Textures.TryGetValue(m_URL, out t) ? t : new Texture2D(m_URL.Substring(m_URL.LastIndexOf('/') + 1)); }
+		}
 		public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
 	}
 
