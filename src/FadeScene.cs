@@ -7,7 +7,7 @@ using UnityEngine;
 [RequireComponent(typeof(SpriteRenderer))]
 public class FadeScene : MonoBehaviour {
 
-    public const float c_FadeTime = 0.3f;
+    public static float FadeTime = 0.3f;
 
     private void Awake()
     {
@@ -39,9 +39,9 @@ public class FadeScene : MonoBehaviour {
     {
         SpriteRenderer cover = GetComponent<SpriteRenderer>();
         Color color = cover.color;
-        for (float t = 0; t < c_FadeTime; t += Time.deltaTime)
+        for (float t = 0; t < FadeTime; t += Time.deltaTime)
         {
-            color.a = Mathf.Lerp(from, to, t / c_FadeTime);
+            color.a = Mathf.Lerp(from, to, t / FadeTime);
             cover.color = color;
             yield return null;
         }

@@ -9,7 +9,7 @@ using Object = UnityEngine.Object;
 /// </summary>
 public class MgrBundle {
 
-    private const string c_PartsBundle = "Parts";
+    private string m_PartsBundle = "Parts";
     private Dictionary<string, AssetBundle> m_Bundles = new Dictionary<string, AssetBundle>();
 
     /// <summary>
@@ -19,14 +19,14 @@ public class MgrBundle {
     public IEnumerator IE_LoadAsset<T>(string assetName, string partName, Action<Object> callback, bool keepBundle) where T : Object
     {
         AssetBundle bundle;
-        if (!m_Bundles.TryGetValue(c_PartsBundle, out bundle))
+        if (!m_Bundles.TryGetValue(m_PartsBundle, out bundle))
         {
-            bundle = AssetBundle.CreateFromFile(c_PartsBundle);
-            m_Bundles[c_PartsBundle] = bundle;
+            bundle = AssetBundle.CreateFromFile(m_PartsBundle);
+            m_Bundles[m_PartsBundle] = bundle;
         }
         AssetBundleRequest request = bundle.LoadAsync(assetName, typeof(T));
         yield return request;
-        if (!keepBundle) Unload(c_PartsBundle, false);
+        if (!keepBundle) Unload(m_PartsBundle, false);
         callback(request.asset);
     }
 

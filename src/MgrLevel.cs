@@ -18,7 +18,7 @@ public class MgrLevel {
         if (loadType == LoadType.LoadingCacheStreamFadeAsync)
         {
             FadeScene.FadeOut();
-            yield return new WaitForSeconds(FadeScene.c_FadeTime);
+            yield return new WaitForSeconds(FadeScene.FadeTime);
         }
         Application.LoadLevel(levelName);
         if (loadType != LoadType.StreamAsync) FadeScene.FadeIn();

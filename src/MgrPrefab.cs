@@ -7,7 +7,7 @@ using UnityEngine;
 public class MgrPrefab {
 
     // The store's product that unlocks all paid parts.
-    private const string c_ProductID = "unlock_all";
+    private string m_ProductID = "unlock_all";
 
     /// <summary>
     /// Opens the parent gate; passed runs once the right answer is released.
@@ -40,7 +40,7 @@ public class MgrPrefab {
     /// </summary>
     public void CreateUnlockView(Action<string> purchased, UnlockView.CloseMode closeMode, Action cancel)
     {
-        UnlockView.ProductID = c_ProductID;
+        UnlockView.ProductID = m_ProductID;
         App.MgrUnlock._PurchasedHandle = purchased;
         GameObject go = new GameObject("UnlockView");
         go.AddComponent<UIPanel>();

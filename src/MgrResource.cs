@@ -6,7 +6,7 @@ using UnityEngine;
 public class MgrResource {
 
     // Folders under Resources, in ResourceRoot order.
-    private static readonly string[] m_Folders = { "Prefabs/", "Textures/", "Audio/" };
+    private string[] m_Folders = { "Prefabs/", "Textures/", "Audio/" };
 
     public Object Load(string name, ResourceRoot root)
     {

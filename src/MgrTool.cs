@@ -7,8 +7,8 @@ using UnityEngine;
 /// </summary>
 public class MgrTool : MonoBehaviour {
 
-    private const float c_ShakeTime = 0.4f;
-    private const float c_ShakeAngle = 10;
+    private float m_ShakeTime = 0.4f;
+    private float m_ShakeAngle = 10;
 
     /// <summary>
     /// After the delay, wobbles the object about z for a moment and puts it back as it was. Callers
@@ -31,10 +31,10 @@ public class MgrTool : MonoBehaviour {
     {
         yield return new WaitForSeconds(delay);
         Quaternion start = target.transform.localRotation;
-        for (float t = 0; t < c_ShakeTime; t += Time.deltaTime)
+        for (float t = 0; t < m_ShakeTime; t += Time.deltaTime)
         {
             // A sine wobble that dies away over the shake.
-            float angle = Mathf.Sin(t * 40) * c_ShakeAngle * (1 - t / c_ShakeTime);
+            float angle = Mathf.Sin(t * 40) * m_ShakeAngle * (1 - t / m_ShakeTime);
             target.transform.localRotation = start * Quaternion.Euler(0, 0, angle);
             yield return null;
         }

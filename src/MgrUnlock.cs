@@ -13,7 +13,7 @@ public class MgrUnlock {
 
     public void GetProduct(string productId)
     {
-        AppStore.RequestProduct(productId, _PurchasedHandle, _FailedHandle);
+        AppStore.RequestProduct(productId, _FailedHandle);
     }
 
     public void Unlock(string productId)

@@ -6,7 +6,7 @@ using LitJson;
 /// </summary>
 public class SaveCarInfo {
 
-    private const string c_Key = "SaveCarInfo";
+    private static string m_Key = "SaveCarInfo";
 
     private string m_CarBodyName;
     private string m_CarLeftWheelName;
@@ -27,11 +27,11 @@ public class SaveCarInfo {
     /// </summary>
     public static SaveCarInfo Load()
     {
-        return JsonMapper.ToObject<SaveCarInfo>(PlayerPrefs.GetString(c_Key, "{}"));
+        return JsonMapper.ToObject<SaveCarInfo>(PlayerPrefs.GetString(m_Key, "{}"));
     }
 
     private void Save()
     {
-        PlayerPrefs.SetString(c_Key, JsonMapper.ToJson(this));
+        PlayerPrefs.SetString(m_Key, JsonMapper.ToJson(this));
     }
 }

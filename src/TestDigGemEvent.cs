@@ -16,9 +16,9 @@ public class TestDigGemEvent : MonoBehaviour {
 	public Collider2D _GemHeapCo;
 
 	/// <summary>
-	/// Called 0.5 s after the tap, before the dig turns _GemHeapCo off: the bodies of the heap and
-	/// its gem ore are held where they are, so none falls or is pushed about by the tool while the
-	/// heap collider is off; the tool breaks them in place.
+	/// Called 0.5 s after the tap, before the dig turns _GemHeapCo off: the bodies under the heap
+	/// are held where they are, so none falls or is pushed about by the tool while the heap
+	/// collider is off.
 	/// </summary>
 	public void OpenIsKinematic()
 	{

@@ -26,7 +26,8 @@ public class UnlockView : MonoBehaviour {
     private CloseMode m_CloseMode;
     private void Start()
     {
-        // The scene stays locked while this view is open and is unlocked only by the close button.
+        // The scene stays locked while this view is open and is unlocked by the close button, or by
+        // the later button of the free builds.
         App.MgrScene.Lock();
         // Cancel or failure from the unlock manager just hides the waiting overlay so the buttons
         // work again.

@@ -1,16 +1,15 @@
 // Stands in for the platform's in-app purchase service (the app store) that MgrUnlock talks to.
 // It answers every request unpaid: the product cannot be had, a purchase fails, a restore finds
 // nothing. Only a test's own AnswerPaid call reports a payment, to the paid handler of the app's
-// last request, as the store does when a payment goes through.
+// last purchase or restore, as the store does when a payment goes through.
 using System;
 
 public static class AppStore
 {
 	static Action<string> s_Paid;
 
-	public static void RequestProduct(string productId, Action<string> paid, Action failed)
+	public static void RequestProduct(string productId, Action failed)
 	{
-		s_Paid = paid;
 		failed();
 	}
 

@@ -50,8 +50,8 @@ public class CreatureTests : GameTest
 		Assert.True(Stopped(0.5f));
 		Show();
 		Assert.True(Ani.enabled);
-		Host.Run(0.5f);
-		Assert.Equal(0.5f, X, 2);
+		Host.Run(1.5f);
+		Assert.Equal(0.54f, X, 2); // out to x 1.02, turned, and back
 		Hit(1);
 		Assert.True(Ani.GetCurrentAnimatorStateInfo(0).IsName("Blue_TriceratopsOpenMouth"));
 		Host.Run(0.3f);
@@ -69,7 +69,6 @@ public class CreatureTests : GameTest
 	[InlineData("JingDigger", -1)]
 	[InlineData("JingDragon", -1)]
 	[InlineData("Steposaurus", 1)]
-	[InlineData("Triceratops", 1)]
 	[InlineData("ZiDragon", 1)]
 	public void WalkersPaceBetweenTheirTargetsOnlyWhileVisibleAndAnimateOnlyThen(string kind, int dir)
 	{

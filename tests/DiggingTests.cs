@@ -12,9 +12,6 @@ public class DiggingTests : GameTest
 	GameObject[] groups;
 	DigEvent dig;
 
-	// Statics outlive a test in this process; a fresh game starts with the dig flag clear.
-	public DiggingTests() { DiggerMove.isTriggerAni = false; }
-
 	static GameObject Add(string name, GameObject parent, float x, float y, params Type[] types)
 	{
 		GameObject go = LevelScene.Add(name, parent, types);

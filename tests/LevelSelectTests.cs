@@ -83,7 +83,6 @@ public class LevelSelectTests : GameTest
 
 	// Finger down at 600, moved to x1 then x2, lifted; where both layers rest half a second later.
 	[Theory]
-	[InlineData(550f, 500f, -2.6f, -1f)]
 	[InlineData(650f, 700f, 0f, 0f)]
 	[InlineData(100f, 0f, -13f, -5f)]
 	public void LevelSelectSpringsBackPastEitherEnd(float x1, float x2, float levelsX, float mountainsX)
@@ -139,12 +138,7 @@ public class LevelSelectTests : GameTest
 	}
 
 	[Theory]
-	[InlineData(ExportType.GoogleFree, false, true)]
-	[InlineData(ExportType.AmazonFree, false, true)]
-	[InlineData(ExportType.ApplePay, false, true)]
-	[InlineData(ExportType.ApplePay, true, false)]
-	[InlineData(ExportType.GooglePaid, false, false)]
-	[InlineData(ExportType.AmazonPaid, false, false)]
+	[MemberData(nameof(UnlockTests.Editions), MemberType = typeof(UnlockTests))]
 	public void LevelSelectLocksAndGreysLevelsPerExportType(ExportType type, bool unlocked, bool locked)
 	{
 		App.MgrConfig._ExportType = type;

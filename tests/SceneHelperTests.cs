@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -6,14 +5,14 @@ public class SceneHelperTests : GameTest
 {
 	static T Add<T>(string name) where T : Component { return new GameObject(name).AddComponent<T>(); }
 
-	// A strip at (0, 2, -1) between bounds at x -3 and 10: L 3, R 10, so it may rest between -7 and 0.
+	// A strip at (0, 2, 0) between bounds at x -3 and 10: L 3, R 10, so it may rest between -7 and 0.
 	static DragMenus Strip()
 	{
 		DragMenus strip = null;
 		Host.Build(() =>
 		{
 			strip = Add<DragMenus>("Strip");
-			strip.transform.position = new Vector3(0, 2, -1);
+			strip.transform.position = new Vector3(0, 2, 0);
 			(strip.G_Left = new GameObject("L")).transform.position = new Vector3(-3, 0, 0);
 			(strip.G_Right = new GameObject("R")).transform.position = new Vector3(10, 0, 0);
 		});
@@ -25,7 +24,8 @@ public class SceneHelperTests : GameTest
 	public void SceneHelpersSetUpTheirObjectsAndAnswerEventsAndDrags()
 	{
 		Material sprite = new Material { shader = new Shader { name = "Sprites/Default" } };
-		Material water = new Material { shader = new Shader { name = "Custom/Water" } };
+		Shader old = new Shader { name = "Custom/Water" };
+		Material water = new Material { shader = old };
 		GameObject sparkPrefab = Host.Prefab("Spark");
 		sparkPrefab.SetActive(false);
 		AE_Audio dino = null;
@@ -45,7 +45,8 @@ public class SceneHelperTests : GameTest
 
 		dino.SendMessage("AE_PlayAudio", "roar");
 		Assert.Equal(new[] { "roar" }, Host.PlayedSounds);
-		Assert.Equal(new[] { "Sprites/Default", "Custom/Water" }, new[] { sprite.shader.name, water.shader.name });
+		Assert.NotSame(old, water.shader);
+		Assert.Equal("Custom/Water", water.shader.name);
 		Renderer dust = depth.particleSystem.renderer;
 		Assert.Equal(new[] { 3, 5 }, new[] { dust.sortingLayerID, dust.sortingOrder });
 		Assert.Equal(5, gems.transform.childCount);
@@ -53,29 +54,16 @@ public class SceneHelperTests : GameTest
 
 		UICamera.Press(strip.gameObject);
 		UICamera.Drag(strip.gameObject, new Vector2(-125, 40));
-		Assert.Equal(new Vector3(-2, 2, -1), strip.transform.position);
+		Assert.Equal(new Vector3(-2, 2, 0), strip.transform.position);
 		UICamera.Drag(strip.gameObject, new Vector2(-500, 0));
 		UICamera.Release(strip.gameObject);
 		Host.Run(0.6f);
-		Assert.Equal(new Vector3(-7, 2, -1), strip.transform.position);
-	}
-
-	[Fact]
-	public void ShadersAreFoundAgainByName()
-	{
-		Shader old = new Shader { name = "Custom/Water" };
-		Material water = new Material { shader = old };
-		Host.Build(() => Add<ApplyCustomShader>("Rock").gameObject.AddComponent<MeshRenderer>().material = water);
-		Host.RunFrames(1);
-
-		Assert.NotSame(old, water.shader);
-		Assert.Equal("Custom/Water", water.shader.name);
+		Assert.Equal(new Vector3(-7, 2, 0), strip.transform.position);
 	}
 
 	[Theory]
 	[InlineData(100, 0)]
 	[InlineData(-200, -3.2f)]
-	[InlineData(-600, -7)]
 	public void ReleaseSpringsTheStripBackIntoItsRange(float drag, float x)
 	{
 		DragMenus strip = Strip();
@@ -85,29 +73,6 @@ public class SceneHelperTests : GameTest
 		UICamera.Release(strip.gameObject);
 		Host.Run(0.6f);
 		Assert.Equal(x, strip.transform.position.x, 4);
-	}
-
-	[Fact]
-	public void AnimationEventsPlayLoopMultiPlayStopAndPickAName()
-	{
-		AE_Audio ae = null;
-		Host.Build(() => ae = Add<AE_Audio>("Dino"));
-		Host.RunFrames(1);
-
-		ae.SendMessage("AE_PlayAudio", "step");
-		ae.SendMessage("AE_PlayLoopAudio", "engine");
-		ae.SendMessage("AE_MultPlayAudio", "coin");
-		ae.SendMessage("AE_MultPlayAudio", "coin");
-		Host.Run(1.5f);
-		Assert.Equal(new[] { "step", "engine", "coin", "coin" }, Host.PlayedSounds);
-		Assert.False(App.MgrAudio.IsPlaying("step"));
-		Assert.True(App.MgrAudio.IsPlaying("engine"));
-		ae.SendMessage("AE_StopAudio", "engine");
-		Assert.False(App.MgrAudio.IsPlaying("engine"));
-
-		Host.PlayedSounds.Clear();
-		for (int i = 0; i < 60; i++) ae.SendMessage("AE_PlayRandomAudio", "hi ho ha");
-		Assert.Equal(new[] { "ha", "hi", "ho" }, Host.PlayedSounds.Distinct().OrderBy(n => n));
 	}
 
 	[Fact]

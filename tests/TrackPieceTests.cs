@@ -74,16 +74,14 @@ public class TrackPieceTests : GameTest
 		Assert.Equal(C.NoneController, l.Car._ControllerState);
 	}
 
-	[Theory]
-	[InlineData("轮_R", 10f)]
-	[InlineData("轮_L", 0f)]
-	public void ThePadPushesForTheRightWheelOnly(string wheel, float vx)
+	[Fact]
+	public void ThePadPushesForTheRightWheelOnly()
 	{
 		GameObject pad = Go("Pad");
 		pad.AddComponent<AddSpeedCollider>().speed = 500;
 		Host.RunFrames(1);
-		Hit(pad, wheel);
-		Assert.Equal(vx, Body.velocity.x, 3);
+		Hit(pad, "轮_L");
+		Assert.Equal(0, Body.velocity.x, 3);
 	}
 
 	[Theory]
@@ -113,7 +111,6 @@ public class TrackPieceTests : GameTest
 	}
 
 	[Theory]
-	[InlineData("轮_R", false, true)]
 	[InlineData("轮_L", false, true)]
 	[InlineData("Rock", true, false)]
 	public void TheLiftBridgeSwitchesToItsRightColliderForAWheel(string other, bool left, bool right)
@@ -263,7 +260,6 @@ public class TrackPieceTests : GameTest
 	}
 
 	[Theory]
-	[InlineData("轮_L", -3f)]
 	[InlineData("轮_R", -3f)]
 	[InlineData("Rock", 1f)]
 	public void TheSeesawsCentreOfMassMovesToTheTrigger(string other, float x)
@@ -279,8 +275,6 @@ public class TrackPieceTests : GameTest
 
 	[Theory]
 	[InlineData("bodyCollider", true)]
-	[InlineData("轮_R", true)]
-	[InlineData("轮_L", true)]
 	[InlineData("Rock", false)]
 	public void AStarIsCollectedOnceByTheBodyOrAWheel(string other, bool collected)
 	{

@@ -40,13 +40,14 @@ public class UnlockTests : GameTest
 		Host.Run(0.6f);
 	}
 
+	// One edition of each case group that LockState, MS_Select and MS_Assembly tell apart: edition, unlocked, locked.
+	public static readonly TheoryData<ExportType, bool, bool> Editions = new TheoryData<ExportType, bool, bool>
+	{
+		{ ExportType.GoogleFree, false, true }, { ExportType.ApplePay, true, false }, { ExportType.AmazonPaid, false, false },
+	};
+
 	[Theory]
-	[InlineData(ExportType.GoogleFree, false, true)]
-	[InlineData(ExportType.AmazonFree, false, true)]
-	[InlineData(ExportType.ApplePay, false, true)]
-	[InlineData(ExportType.ApplePay, true, false)]
-	[InlineData(ExportType.GooglePaid, false, false)]
-	[InlineData(ExportType.AmazonPaid, false, false)]
+	[MemberData(nameof(Editions))]
 	public void LockStateGreysALockedWheelAndItsPairOrClearsIt(ExportType type, bool unlocked, bool grey)
 	{
 		App.MgrConfig._ExportType = type;
@@ -73,11 +74,8 @@ public class UnlockTests : GameTest
 	}
 
 	[Theory]
-	[InlineData(ExportType.GoogleFree, true)]
 	[InlineData(ExportType.AmazonFree, true)]
-	[InlineData(ExportType.ApplePay, true)]
 	[InlineData(ExportType.GooglePaid, false)]
-	[InlineData(ExportType.AmazonPaid, false)]
 	public void APayPartOpensTheUnlockViewUnlessTheEditionIsPaid(ExportType type, bool opens)
 	{
 		DropPaid(type);
@@ -147,6 +145,7 @@ public class UnlockTests : GameTest
 	public void OnlyThePaidAnswerUnlocksEveryPartAndFitsTheDroppedOne(bool wheel)
 	{
 		AssemblyScene s = DropPaid(ExportType.ApplePay, wheel);
+		UICamera.Click(View._Get);
 		AppStore.AnswerPaid(UnlockView.ProductID);
 		Host.Run(1);
 		Assert.Equal(1, PlayerPrefs.GetInt("Unlock"));

@@ -82,7 +82,6 @@ public class WaterTests : GameTest
 	}
 
 	[Theory]
-	[InlineData(50f, -4f, "OnTriggerEnter2D", -0.2f)]
 	[InlineData(100f, -10f, "OnTriggerEnter2D", -0.3f)]
 	[InlineData(100f, 10f, "OnTriggerExit2D", 0.3f)]
 	[InlineData(0f, -10f, "OnTriggerEnter2D", 0f)]

@@ -36,7 +36,6 @@ namespace UnityEngine
 
 	public class Sprite : Object
 	{
-		public Sprite() { }
 		public Sprite(string name) { this.name = name; }
 	}
 
@@ -171,7 +170,6 @@ namespace UnityEngine
 	{
 		string m_State = "";
 		readonly Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
-		public float speed { get; set; } = 1;
 		public void Play(string stateName) { m_State = stateName; }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(m_State); }
 		public void SetBool(string name, bool value) { m_Bools[name] = value; }
@@ -186,7 +184,6 @@ namespace UnityEngine
 
 	public class AudioClip : Object
 	{
-		public AudioClip() { }
 		public AudioClip(string name) { this.name = name; }
 		public float length { get; set; } = 1;
 	}
@@ -237,7 +234,6 @@ namespace UnityEngine
 		public float startSize { get; set; } = 1;
 		public float startSpeed { get; set; } = 5;
 		public void Play() { m_Playing = true; m_Start = Host.s_Time; }
-		public void Stop() { m_Playing = false; }
 		public bool isPlaying { get { return m_Playing && (loop || Host.s_Time - m_Start < duration + startLifetime); } }
 		public bool isStopped { get { return !isPlaying; } }
 	}

@@ -45,7 +45,6 @@ namespace UnityEngine
 		public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
 		public static void SetString(string key, string value) { s_Values[key] = value; }
 		public static void DeleteAll() { s_Values.Clear(); }
-		public static void Save() { }
 	}
 
 	public static class Resources
@@ -117,7 +116,6 @@ namespace UnityEngine
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
 		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
-		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
 	}
 
 	/// <summary>Opens no connection (the ad server is not here): done on the next frame, it gives the texture
