@@ -118,8 +118,8 @@ public class AssemblyScene
 	}
 
 	/// <summary>The player carries the part to offset right of the socket (the physics reports the
-	/// contact) and lifts the finger; then a second runs.</summary>
-	public void Drop(GameObject part, GameObject socket, float offset = 0.3f)
+	/// contact, then that of `touching`, if given) and lifts the finger; then a second runs.</summary>
+	public void Drop(GameObject part, GameObject socket, float offset = 0.3f, GameObject touching = null)
 	{
 		UICamera.Press(part);
 		Host.RunFrames(5);
@@ -127,6 +127,7 @@ public class AssemblyScene
 		UICamera.Drag(part, (Vector2)(to - part.transform.position) * 100);
 		part.transform.position = to;
 		socket.SendMessage("OnTriggerEnter2D", part.GetComponent<Collider2D>());
+		if (touching != null) socket.SendMessage("OnTriggerEnter2D", touching.GetComponent<Collider2D>());
 		Host.RunFrames(1);
 		UICamera.Release(part);
 		Host.Run(1);

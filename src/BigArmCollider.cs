@@ -25,10 +25,10 @@ public class BigArmCollider : MonoBehaviour
 
     void OnTriggerEnter2D(Collider2D other)
     {
-        bigArmOther = other.transform.gameObject;
-        // Only the ten big-arm part names count, but any leaving trigger clears isInstall.
+        // Only the ten big-arm part names count, and only that part leaving clears isInstall.
         if (other.transform.name == "吊臂大1" || other.transform.name == "吊臂大2" || other.transform.name == "吊臂大3" || other.transform.name == "吊臂大4" || other.transform.name == "吊臂大5" || other.transform.name == "吊臂大6" || other.transform.name == "吊臂大7" || other.transform.name == "吊臂大8" || other.transform.name == "吊臂大9" || other.transform.name == "吊臂大10")
         {
+            bigArmOther = other.transform.gameObject;
             isInstall = true;
             digger_bigArmPos = transform.position;
         }
@@ -36,7 +36,7 @@ public class BigArmCollider : MonoBehaviour
 
     void OnTriggerExit2D(Collider2D other)
     {
-        isInstall = false;
+        if (other.gameObject == bigArmOther) isInstall = false;
     }
 
     void Update()

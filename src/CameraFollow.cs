@@ -42,9 +42,10 @@ public class CameraFollow : MonoBehaviour {
 
     void FollowTarget()
     {
-        // The offsets are added after smoothing, so the camera settles offset from the target.
-        float x = Mathf.Lerp(_Transform.position.x, m_Target.position.x, Time.time * m_XSmooth)   + m_XOffset;
-        float y = Mathf.Lerp(_Transform.position.y, m_Target.position.y, Time.time * m_YSmooth)   + m_YOffset;
+        // Each frame closes a share of the gap to the offset target, so the camera settles offset
+        // from the target.
+        float x = Mathf.Lerp(_Transform.position.x, m_Target.position.x + m_XOffset, Time.deltaTime * m_XSmooth);
+        float y = Mathf.Lerp(_Transform.position.y, m_Target.position.y + m_YOffset, Time.deltaTime * m_YSmooth);
        
 
         if (_Limit)

@@ -46,7 +46,7 @@ public class CrocodileEvent : MonoBehaviour {
             if (transform.localPosition.x < T_Target01.localPosition.x) {
                 // Past the left target the crocodile faces right again; past the right target it
                 // flips to face left.
-                transform.localRotation = new Quaternion(0, 0, 0, 0);
+                transform.localRotation = Quaternion.identity;
             }
             if (transform.localPosition.x > T_Target02.localPosition.x) {
                 transform.localRotation = new Quaternion(0, 180f, 0, 0);

@@ -330,6 +330,8 @@ public class DigEvent : MonoBehaviour {
 			_BackOriginPos = false;
 			m_Transform.position = _OriginPos.position;
 			m_Transform.rigidbody2D.isKinematic = false;
+			TweenRotation.Begin(gameObject, 0.5f, m_ToolsRotate);
+			StartCoroutine(IE_BackOriginAfter());
 		}
 		else
 		{

@@ -10,7 +10,7 @@ public class DiggerDemoSelect : MonoBehaviour
     public GameObject[] diggerDemos;
     public GameObject bgCursor;
     /// <summary>
-    /// Shared statics, so only one socket should be active; any leaving trigger clears isOpen.
+    /// Shared statics, so only one socket should be active; the body leaving clears isOpen.
     /// </summary>
     public static bool isOpen;
     public static bool isChangeCenterOfMass = false;
@@ -101,7 +101,7 @@ public class DiggerDemoSelect : MonoBehaviour
 
     void OnTriggerExit2D(Collider2D other)
     {
-        isOpen = false;
+        if (other.gameObject == otherGameObjcet) isOpen = false;
     }
 
     void Update()

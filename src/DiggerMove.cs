@@ -138,7 +138,7 @@ public class DiggerMove : MonoBehaviour
 				F_TempStopTime = 0;
 
 				G_CarBody.transform.position = new Vector3(G_CarBody.transform.position.x, G_CarBody.transform.position.y + 2, G_CarBody.transform.position.z);
-				G_CarBody.transform.localRotation = new Quaternion(0, 0, 0, 0);
+				G_CarBody.transform.localRotation = Quaternion.identity;
 			}
 		};
 		// Leaving contact resets the timer, so only unbroken contact adds up to the 5 s.

@@ -48,7 +48,7 @@ public class DiplodocusEvent : MonoBehaviour {
                 transform.localRotation = new Quaternion(0, 180f, 0, 0);
             }
             if (transform.localPosition.x > T_Target02.localPosition.x) {
-                transform.localRotation = new Quaternion(0, 0, 0, 0);
+                transform.localRotation = Quaternion.identity;
             }
         }
     }

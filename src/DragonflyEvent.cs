@@ -41,9 +41,9 @@ public class DragonflyEvent : MonoBehaviour
             }
             App.MgrAudio.Play("dragonfly_loop", true, 1f, 1f);
         };
-        // onPress fires both on press and release, so one tap darts twice and plays the sound
-        // twice.
+        // onPress fires both on press and release; only the press darts and plays the sound.
         UIEventListener.Get(gameObject).onPress += delegate (GameObject go, bool down) {
+            if (!down) return;
             OnPressDragonflyEvent();
             App.MgrAudio.Play("dragonfly_quick", false, 1f, 1f);
         };
@@ -56,7 +56,7 @@ public class DragonflyEvent : MonoBehaviour
             float F_FlyDirectionValue2 = Random.Range(-1, 2) * 0.005f * Random.Range(1, 9);
             if (transform.localPosition.x > F_FlyAroundMaxX) {
                 F_FlyDirectionValue = -0.005f;
-                transform.localRotation = new Quaternion(0, 0, 0, 0);
+                transform.localRotation = Quaternion.identity;
             }
             if (transform.localPosition.x < F_FlyAroundMinX) {
                 F_FlyDirectionValue = 0.005f;

@@ -22,7 +22,7 @@ public class EnterMouseArea : MonoBehaviour {
         if (other.transform.name == "轮_R" && Sc_DiggerMove.isRight) {
             mouseAni.Play("MouseAni_Up");
             App.MgrAudio.MultPlay("mouse_up",1,1);
-            G_mouse.transform.localRotation = new Quaternion(0, 0, 0, 0);
+            G_mouse.transform.localRotation = Quaternion.identity;
         }
         if (other.transform.name == "轮_L" && Sc_DiggerMove.isLeft) {
             mouseAni.Play("MouseAni_Up");

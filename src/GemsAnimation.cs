@@ -78,7 +78,7 @@ public class GemsAnimation : MonoBehaviour {
                 newGem.transform.position = _Up.position;
             }
 
-            newGem.transform.localRotation = new Quaternion(0, 0, -15, 0);
+            newGem.transform.localRotation = Quaternion.Euler(0, 0, -15);
 
             newGem.GetComponent<Collider2D>().enabled = true;
             newGem.rigidbody2D.gravityScale = 0.5f;

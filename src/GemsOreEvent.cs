@@ -36,9 +36,9 @@ public class GemsOreEvent : MonoBehaviour {
                     App.MgrAudio.MultPlay("rocks_hit",1,1);
                     G_go.GetComponent<ParticleSystem>().Play();
                     Destroy(G_go, 3);
-                    StartCoroutine(GemsScaleAni());
                 }
             }
+            StartCoroutine(GemsScaleAni());
             colliderCount = 40;
         }
     }

@@ -20,9 +20,10 @@ public class HomePageCameraFloow : MonoBehaviour
     // Use this for initialization
     void Awake()
     {
-        // Only SystemLanguage.Chinese shows the Chinese title; every other language gets English.
-        // Done in Awake, before the first frame.
-        if (Application.systemLanguage == SystemLanguage.Chinese)
+        // Chinese, simplified or traditional, shows the Chinese title; every other language gets
+        // English. Done in Awake, before the first frame.
+        if (Application.systemLanguage == SystemLanguage.Chinese || Application.systemLanguage == SystemLanguage.ChineseSimplified
+            || Application.systemLanguage == SystemLanguage.ChineseTraditional)
         {
             _ChinaTitle.SetActive(true);
             _EnglishTitle.SetActive(false);

@@ -33,7 +33,7 @@ public class JingDiggerEvent : MonoBehaviour {
                     this.transform.localRotation = new Quaternion(0, 180, 0, 0);
                 }
                 if (this.transform.localPosition.x > T_Target02.localPosition.x) {
-                    this.transform.localRotation = new Quaternion(0, 0, 0, 0);
+                    this.transform.localRotation = Quaternion.identity;
                 }
             }
         }

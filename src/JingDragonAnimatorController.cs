@@ -32,7 +32,7 @@ public class JingDragonAnimatorController : MonoBehaviour
 			// The turn tests run the other way from TriceratopsEvent: target01 is the right turn
 			// point here.
 			if (G_Digger.transform.localPosition.x > target01.localPosition.x) {
-				G_Digger.transform.localRotation = new Quaternion(0, 0, 0, 0);
+				G_Digger.transform.localRotation = Quaternion.identity;
 			}
 			if (G_Digger.transform.localPosition.x < target02.localPosition.x) {				
 				G_Digger.transform.localRotation = new Quaternion(0, 180, 0, 0);

@@ -38,8 +38,8 @@ public class LeftWheelsCollider : MonoBehaviour {
 	}
 
 	void OnTriggerExit2D (Collider2D other) {
-		// Any collider leaving clears the flag, even one that is not a wheel.
-		isInstall = false;
+		// Only the wheel that entered clears the flag by leaving.
+		if (other.gameObject == WheelsOther) isInstall = false;
 	}
 
 	void Update () {

@@ -27,8 +27,8 @@ public class RightWheelsCollider : MonoBehaviour {
 	
 	void OnTriggerEnter2D(Collider2D other)
 	{
-		// Only objects named 轮1 to 轮10 count as wheels. Any other object that enters is ignored,
-		// but any object that leaves clears isInstall.
+		// Only objects named 轮1 to 轮10 count as wheels. Any other object that enters or leaves is
+		// ignored.
 		if(other.transform.name == "轮1" ||  other.transform.name == "轮2" || other.transform.name == "轮3" || other.transform.name == "轮4" || other.transform.name == "轮5" || other.transform.name == "轮6" || other.transform.name == "轮7" || other.transform.name == "轮8" || other.transform.name == "轮9" || other.transform.name == "轮10")
 		{
 			WheelsOther = other.transform.gameObject;
@@ -38,7 +38,7 @@ public class RightWheelsCollider : MonoBehaviour {
 
 	void OnTriggerExit2D(Collider2D other)
 	{
-		isInstall = false;	
+		if (other.gameObject == WheelsOther) isInstall = false;	
 	}
 	
 	// Update is called once per frame

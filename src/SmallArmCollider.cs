@@ -27,12 +27,10 @@ public class SmallArmCollider : MonoBehaviour
 
     void OnTriggerEnter2D(Collider2D other)
     {
-        // Kept for any collider, even one that is not an arm part, so Update reads whatever
-        // touched last while isInstall is still set.
-        smallArmOther = other.transform.gameObject;
         if (other.transform.name == "吊臂小1" || other.transform.name == "吊臂小2" || other.transform.name == "吊臂小3" || other.transform.name == "吊臂小4" || other.transform.name == "吊臂小5" ||
              other.transform.name == "吊臂小6" || other.transform.name == "吊臂小7" || other.transform.name == "吊臂小8" || other.transform.name == "吊臂小9" || other.transform.name == "吊臂小10")
         {
+            smallArmOther = other.transform.gameObject;
             isInstall = true;
             digger_smallArmPos = transform.position; //记录零件与数字标的初始坐标距离
         }
@@ -40,8 +38,8 @@ public class SmallArmCollider : MonoBehaviour
 
     void OnTriggerExit2D(Collider2D other)
     {
-        // Cleared for any collider leaving, not only the arm part.
-        isInstall = false;
+        // Cleared only when the arm part itself leaves.
+        if (other.gameObject == smallArmOther) isInstall = false;
     }
 	
 	void Update()

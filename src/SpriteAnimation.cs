@@ -32,7 +32,8 @@ public class SpriteAnimation : MonoBehaviour
 
     public int m_StartFrame = 0;
     /// <summary>
-    /// These are per-frame durations in seconds and are filled with m_DefaultDelta only when empty.
+    /// These are per-frame durations in seconds and are filled with m_DefaultDelta only when
+    /// shorter than the frame list.
     /// With one entry or none, Update never advances.
     /// </summary>
     public float[] m_FixedDeltas;
@@ -174,7 +175,7 @@ public class SpriteAnimation : MonoBehaviour
 			// This is a string sort, so frame numbers need zero padding; "f10" sorts before "f2".
 			_SpriteNames.Sort();
 		}
-        if (m_FixedDeltas.Length == 0)
+        if (m_FixedDeltas.Length < _SpriteNames.Count)
         {
             FixDeltas();
         }

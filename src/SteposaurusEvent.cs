@@ -28,7 +28,7 @@ public class SteposaurusEvent : MonoBehaviour
             G_Steposaurus.transform.Translate(Vector2.right * F_Speed * Time.deltaTime);
             // Uses world positions, unlike the other walkers, which use local ones.
             if (G_Steposaurus.transform.position.x < T_LeftPoint.position.x) {
-                G_Steposaurus.transform.localRotation = new Quaternion(0, 0, 0, 0);
+                G_Steposaurus.transform.localRotation = Quaternion.identity;
             }
             if (G_Steposaurus.transform.position.x > T_RightPoint.position.x) {
                 G_Steposaurus.transform.localRotation = new Quaternion(0, 180, 0, 0);

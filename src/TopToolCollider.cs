@@ -23,9 +23,8 @@ public class TopToolCollider : MonoBehaviour
 	
 	void OnTriggerEnter2D(Collider2D other)
 	{
-		// Overwritten by any collider, so the last thing entered is the part used in Update.
-		topToolOther = other.transform.gameObject;
-		if (topToolOther.transform.name == "工具1"|| topToolOther.transform.name == "工具2" || topToolOther.transform.name == "工具3" || topToolOther.transform.name == "工具4" || topToolOther.transform.name == "工具5") {
+		if (other.transform.name == "工具1"|| other.transform.name == "工具2" || other.transform.name == "工具3" || other.transform.name == "工具4" || other.transform.name == "工具5") {
+			topToolOther = other.transform.gameObject;
 			isInstall = true;
 			digger_toolsPos = transform.position; //记录零件与工具铲头的初始坐标距离
 		}			      
@@ -33,7 +32,7 @@ public class TopToolCollider : MonoBehaviour
 	
 	void OnTriggerExit2D(Collider2D other)
 	{
-		isInstall = false;
+		if (other.gameObject == topToolOther) isInstall = false;
 	}
 	
 	void Update()

@@ -30,7 +30,7 @@ public class TriceratopsEvent : MonoBehaviour
             // Turns back at each end point; the y-180 rotation flips the walking direction, since
             // Translate uses local axes.
             if (G_Digger.transform.localPosition.x < T_Target01.localPosition.x) {
-                G_Digger.transform.localRotation = new Quaternion(0, 0, 0, 0);
+                G_Digger.transform.localRotation = Quaternion.identity;
             }
             if (G_Digger.transform.localPosition.x > T_Target02.localPosition.x) {
                 G_Digger.transform.localRotation = new Quaternion(0, 180, 0, 0);

@@ -160,7 +160,7 @@ public class Water : MonoBehaviour
             this.m_Velocities[i] = 0;
         }
 
-        // FixedUpdate below writes to _Mesh: a fresh MeshFilter has none yet.
+        // UpdateWater below writes to _Mesh: a fresh MeshFilter has none yet.
         Mesh mesh = this._Mesh = new Mesh();
 
         this.m_Vectors = new Vector3[_NodeCount * 2];
@@ -228,7 +228,7 @@ public class Water : MonoBehaviour
             _Colliders[i].transform.localScale = new Vector3(width / m_EdgeCount, 1, 1);
             _Colliders[i].GetComponent<BoxCollider2D>().isTrigger = true;
             _Colliders[i].AddComponent<WaterDetector>();
-            FixedUpdate();
+            UpdateWater();
         }
         
         mesh.vertices = this.m_Vectors;

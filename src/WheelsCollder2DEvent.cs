@@ -21,9 +21,9 @@ public class WheelsCollder2DEvent : MonoBehaviour {
             }
         }
 
-        // Relative speed from 6 up to just under 10 plays the hit sound; 10 and above plays the
-        // heavy landing sound instead.
-        if(collision.relativeVelocity.magnitude >= 6)
+        // Off the pontoon, relative speed from 6 up to just under 10 plays the hit sound; 10 and
+        // above plays the heavy landing sound instead.
+        else if(collision.relativeVelocity.magnitude >= 6)
         {
             if (collision.relativeVelocity.magnitude < 10)
             {

@@ -44,11 +44,11 @@ public class ZiDragonAnimation : MonoBehaviour {
         {
             transform.Translate(Vector3.right * speed * Time.deltaTime);
 
-            // The walker turns at target01 and target02. These quaternions are not normalised, so
-            // the rotation depends on how Unity treats them.
+            // The walker turns at target01 and target02. The (0, 180, 0, 0) quaternion is not
+            // normalised; as a rotation it is a half turn about y.
             if (transform.position.x < target01.transform.position.x)
             {
-                transform.localRotation = new Quaternion(0, 0, 0, 0);
+                transform.localRotation = Quaternion.identity;
             }
 
             if (transform.position.x > target02.transform.position.x)

@@ -53,6 +53,24 @@ public class AssemblyTests : GameTest
 		Assert.Equal(MenusStateController.ToolStates.NormalState, state.toolState);
 	}
 
+	[Theory]
+	[InlineData(3)]
+	[InlineData(4)]
+	[InlineData(5)]
+	public void AnotherColliderTouchingTheSocketAfterThePartLeavesThatPartFitted(int step)
+	{
+		AssemblyScene s = new AssemblyScene();
+		var steps = new[] { (s.Body, s.Select), (s.WheelA, s.LeftWheel), (s.WheelB, s.RightWheel),
+			(s.BigArm, s.BigArmSocket), (s.SmallArm, s.SmallArmSocket), (s.Tool, s.ToolSocket) };
+		Host.Run(2.1f);
+		for (int i = 0; i < step; i++) { s.Drop(steps[i].Item1, steps[i].Item2); Host.Run(3.6f); }
+		var (part, socket) = steps[step];
+		s.Drop(part, socket, touching: s.LeftWheel);
+		Assert.Equal(part.name, socket.GetComponent<SpriteRenderer>().sprite.name);
+		Assert.False(part.activeSelf);
+		Assert.True(s.LeftWheel.activeSelf);
+	}
+
 	[Fact]
 	public void ASecondFingerDoesNotStartASecondDrag()
 	{

@@ -216,7 +216,7 @@ public class CreatureTests : GameTest
 		Assert.InRange(X, -9.89f, -9.8f);
 		Vector3 p = body.transform.position;
 		UICamera.Click(body);
-		Assert.Equal("dragonfly_quick", Host.PlayedSounds.Last());
+		Assert.Single(Host.PlayedSounds, "dragonfly_quick");
 		Vector3 to = body.GetComponent<TweenPosition>().to;
 		Assert.Equal(p.x + 3, to.x, 3);
 		Assert.InRange(to.y - p.y, -3, 3);

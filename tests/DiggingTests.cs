@@ -145,6 +145,20 @@ public class DiggingTests : GameTest
 		Assert.True(l.Home.GetComponent<Collider2D>().enabled);
 	}
 
+	[Fact]
+	public void TheBackButtonWithTheToolStillHomeHandsTheCarBack()
+	{
+		Dig();
+		dig._DigStartPosDown.position = dig._OriginPos.position; // a car whose tool starts digging at rest
+		Host.Run(2.5f);
+		UICamera.Click(l.BackButton);
+		Host.Run(1.1f);
+		Assert.Equal(dig._OriginPos.position, tool.transform.position);
+		Assert.False(l.Car.G_BigArm.GetComponent<HingeJoint2D>().enabled);
+		Assert.Equal(C.InertiaController, l.Car._ControllerState);
+		Assert.True(l.Home.activeSelf);
+	}
+
 	[Theory]
 	[InlineData(G.Down, "车1", 0f, 5.5f)]
 	[InlineData(G.Up, "车1", 0f, 5.8f)]

@@ -136,7 +136,27 @@ public class DrivingTests : GameTest
 			f.m_MaxXAndY = new Vector2(20, 10);
 			f.m_MinXAndY = new Vector2(-20, -10);
 		});
-		Host.Run(1);
+		Host.Run(10);
 		Assert.Equal(camX, cam.transform.position.x, 3);
+	}
+
+	[Fact]
+	public void CameraFollowEasesTowardTheTargetAndSettlesAtItsOffset()
+	{
+		GameObject target = new GameObject("Target");
+		CameraFollow f = null;
+		Host.Build(() =>
+		{
+			f = LevelScene.Add("Camera", null, typeof(Camera)).AddComponent<CameraFollow>();
+			f.m_Target = target.transform;
+			f.m_XOffset = 1;
+		});
+		Host.Run(0.5f);
+		Assert.Equal(1 - Mathf.Pow(0.98f, 25), f.transform.position.x, 3);
+		Host.Run(10);
+		Assert.Equal(1, f.transform.position.x, 3);
+		target.transform.position = new Vector3(10, 0, 0);
+		Host.RunFrames(1);
+		Assert.Equal(1.2f, f.transform.position.x, 3);
 	}
 }

@@ -180,9 +180,10 @@ public class FrontEndTests : GameTest
 
 	[Theory]
 	[InlineData(SystemLanguage.Chinese, true)]
-	[InlineData(SystemLanguage.ChineseSimplified, false)]
+	[InlineData(SystemLanguage.ChineseSimplified, true)]
+	[InlineData(SystemLanguage.ChineseTraditional, true)]
 	[InlineData(SystemLanguage.English, false)]
-	public void TitleShowsChineseOnlyForChinese(SystemLanguage language, bool chinese)
+	public void TitleShowsChineseForEveryChineseLanguage(SystemLanguage language, bool chinese)
 	{
 		Application.systemLanguage = language;
 		HomePageCameraFloow cam = null;

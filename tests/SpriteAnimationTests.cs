@@ -68,6 +68,16 @@ public class SpriteAnimationTests : GameTest
 	}
 
 	[Fact]
+	public void AWiderPrefixWhilePlayingPlaysEveryMatchingFrame()
+	{
+		Build(a => { });
+		Frames(1);
+
+		m_Anim.m_NamePrefix = "";
+		Assert.Equal("run02 run03 idle run01", Frames(4));
+	}
+
+	[Fact]
 	public void BackwardsPlaysFromTheLastFrameDownToTheFirst()
 	{
 		Build(a => { a.m_Loop = false; a.m_AutoPlay = false; });

@@ -62,7 +62,10 @@ public class WaterTests : GameTest
 		Assert.Equal(42, mesh.vertices.Length);
 		Assert.Equal(new[] { 0, 1, 2, 2, 1, 3 }, mesh.triangles.Take(6));
 		Assert.Equal(120, mesh.triangles.Length);
+		w.m_IdleWaveNum = 2; w.m_IdleWaveForce = 0.01f;
 		w.CreateWater();
+		Assert.Equal(0, Swell(w));
+		Assert.All(w.m_Velocities, v => Assert.Equal(0, v));
 		Assert.Equal(20, w.transform.childCount);
 		Transform t = w.transform.GetChild(3);
 		Assert.True(t.GetComponent<BoxCollider2D>().isTrigger);
