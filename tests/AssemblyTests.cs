@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 5: the conveyor brings each part, the player fits it, and the built car goes to SelectLevels.
+// The conveyor brings each part, the player fits it, and the built car goes to SelectLevels.
 public class AssemblyTests : GameTest
 {
 	[Fact]

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>Jobs 1-4: Logo, Title screen, Rate prompt, Parent gate.</summary>
+/// <summary>The front end: logo, title screen, rate prompt and parent gate.</summary>
 public class FrontEndTests : GameTest
 {
 	static GameObject Child(GameObject parent, string name, bool active = true)
@@ -15,7 +15,7 @@ public class FrontEndTests : GameTest
 		return go;
 	}
 
-	// ---- 1. Logo ----
+	// ---- Logo ----
 
 	static LogoPlayController Logo()
 	{
@@ -72,7 +72,7 @@ public class FrontEndTests : GameTest
 		Assert.Equal(new[] { "Title" }, Host.LoadedLevels);
 	}
 
-	// ---- 2. Title screen ----
+	// ---- Title screen ----
 
 	static HomePageCarMoveController Truck()
 	{
@@ -217,7 +217,7 @@ public class FrontEndTests : GameTest
 		Assert.Equal(new Vector3(-30, 0, 0), last.localPosition);
 	}
 
-	// ---- 3. Rate prompt ----
+	// ---- Rate prompt ----
 
 	static Rate RateAt(int stored)
 	{
@@ -282,7 +282,7 @@ public class FrontEndTests : GameTest
 		Assert.Empty(Host.OpenedURLs);
 	}
 
-	// ---- 4. Parent gate ----
+	// ---- Parent gate ----
 
 	static NumLockView Gate(Action passed)
 	{

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 7: Level select.</summary>
+/// <summary>The level select map: dragging, level buttons, clouds and locks.</summary>
 public class LevelSelectTests : GameTest
 {
 	SelectLevelSceneMove m_Map;

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 6: paid parts are locked in the free and Apple editions; the unlock view goes to the store
+// Paid parts are locked in the free and Apple editions; the unlock view goes to the store
 // stand-in, which answers unpaid unless the test itself answers paid.
 public class UnlockTests : GameTest
 {
