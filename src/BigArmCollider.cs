@@ -70,7 +70,7 @@ public class BigArmCollider : MonoBehaviour
         bigArmOther.SetActive(false);
 
         // Moves the assembly hint on and switches the conveyor to the small arms.
-        CursorPosition.cusorCount = CursorPosition.cusorCount + 1;
+        CursorPosition.cursorCount = CursorPosition.cursorCount + 1;
         Sc_MenusChangeTools.tools = MenusChangeTools.Tool.SmallArm;
         Sc_MenusChangeTools.isMove = true;
     }

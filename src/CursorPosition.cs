@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Shows the hint for the current assembly step; cusorCount runs 0 to 4, and 4 hides every hint.
+/// Shows the hint for the current assembly step; cursorCount runs 0 to 4, and 4 hides every hint.
 /// </summary>
 public class CursorPosition : MonoBehaviour
 {
@@ -10,7 +10,7 @@ public class CursorPosition : MonoBehaviour
     /// Needs at least five entries; step 0 shows the first two together.
     /// </summary>
     public GameObject[] cursorPos;
-    public static int cusorCount;
+    public static int cursorCount;
 
     public Transform T_LeftWheel;
     public Transform T_RightWheel;
@@ -20,12 +20,12 @@ public class CursorPosition : MonoBehaviour
     void Start()
     {
         // Reset on Start, since the static count would otherwise carry over between scene loads.
-        cusorCount = 0;
+        cursorCount = 0;
     }
 
     void Update()
     {
-        switch (cusorCount)
+        switch (cursorCount)
         {
             case 0:
                 cursorPos[0].SetActive(true);

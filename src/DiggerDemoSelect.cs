@@ -27,7 +27,7 @@ public class DiggerDemoSelect : MonoBehaviour
     public Transform T_Tool;
 
     public static Vector3 digger_bodyPos;
-    public static GameObject otherGameObjcet;
+    public static GameObject otherGameObject;
     public static float colliderDistance;
     private Transform centerofmass;
     private GameObject body;
@@ -44,56 +44,56 @@ public class DiggerDemoSelect : MonoBehaviour
     {
         if (other.transform.name == "车1")
         {
-            otherGameObjcet = other.transform.gameObject;
+            otherGameObject = other.transform.gameObject;
             index = 0;
             isOpen = true;
 
         }
         if (other.transform.name == "车2")
         {
-            otherGameObjcet = other.transform.gameObject;
+            otherGameObject = other.transform.gameObject;
             index = 1;
             isOpen = true;
         }
         if (other.transform.name == "车3")
         {
-            otherGameObjcet = other.transform.gameObject;
+            otherGameObject = other.transform.gameObject;
             index = 2;
             isOpen = true;
         }
         if (other.transform.name == "车4")
         {
-            otherGameObjcet = other.transform.gameObject;
+            otherGameObject = other.transform.gameObject;
             index = 3;
             isOpen = true;
         }
         if (other.transform.name == "车5")
         {
-            otherGameObjcet = other.transform.gameObject;
+            otherGameObject = other.transform.gameObject;
             index = 4;
             isOpen = true;
         }
         if (other.transform.name == "车6")
         {
-            otherGameObjcet = other.transform.gameObject;
+            otherGameObject = other.transform.gameObject;
             index = 5;
             isOpen = true;
         }
         if (other.transform.name == "车7")
         {
-            otherGameObjcet = other.transform.gameObject;
+            otherGameObject = other.transform.gameObject;
             index = 6;
             isOpen = true;
         }
         if (other.transform.name == "车8")
         {
-            otherGameObjcet = other.transform.gameObject;
+            otherGameObject = other.transform.gameObject;
             index = 7;
             isOpen = true;
         }
         if (other.transform.name == "车9")
         {
-            otherGameObjcet = other.transform.gameObject;
+            otherGameObject = other.transform.gameObject;
             index = 8;
             isOpen = true;
         }
@@ -101,14 +101,14 @@ public class DiggerDemoSelect : MonoBehaviour
 
     void OnTriggerExit2D(Collider2D other)
     {
-        if (other.gameObject == otherGameObjcet) isOpen = false;
+        if (other.gameObject == otherGameObject) isOpen = false;
     }
 
     void Update()
     {
         if (isOpen)
         {
-            colliderDistance = Vector3.Distance(otherGameObjcet.transform.position, transform.position);
+            colliderDistance = Vector3.Distance(otherGameObject.transform.position, transform.position);
 
             // Installing works only while a body overlaps; startInstall is set elsewhere and
             // cleared before the first yield.
@@ -135,8 +135,8 @@ public class DiggerDemoSelect : MonoBehaviour
         // diggerDemos needs at least nine entries in the same order as the body names.
         GameObject go = Instantiate(diggerDemos[index], transform.position, Quaternion.identity) as GameObject;
         go.transform.parent = this.transform;
-        App.MgrData.C_SaveCarInfo.carBodyName = otherGameObjcet.name;
-        otherGameObjcet.transform.gameObject.SetActive(false);
+        App.MgrData.C_SaveCarInfo.carBodyName = otherGameObject.name;
+        otherGameObject.transform.gameObject.SetActive(false);
         bgCursor.SetActive(false);
         Sc_MenusChangeTools.tools = MenusChangeTools.Tool.Wheels;
         Sc_MenusChangeTools.isMove = true;

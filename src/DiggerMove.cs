@@ -340,7 +340,7 @@ public class DiggerMove : MonoBehaviour
 		}
 
 		CollectionGemsEvent();
-		LimiteSpeed();
+		LimitSpeed();
 		CalculateVelocity();
 	}
 
@@ -350,7 +350,7 @@ public class DiggerMove : MonoBehaviour
 	private void CarHandbrake()
 	{
 		// isHandable is set only when the player reverses direction. A reversal while the wheels
-		// spin faster than 300 deg/s becomes a handbrake skid, which StartHandbrik ends after 0.8
+		// spin faster than 300 deg/s becomes a handbrake skid, which StartHandbrake ends after 0.8
 		// s. A slower reversal just clears the flag.
 		if (isHandable && !wheels[0].GetComponent<WheelsCollder2DEvent>().isOpen)
 		{
@@ -373,7 +373,7 @@ public class DiggerMove : MonoBehaviour
 					}
 				}
 
-				StartCoroutine(StartHandbrik());
+				StartCoroutine(StartHandbrake());
 
 
 			}
@@ -396,7 +396,7 @@ public class DiggerMove : MonoBehaviour
 	/// <summary>
 	/// 控制小车滑行.
 	/// </summary>
-	private void LimiteSpeed()
+	private void LimitSpeed()
 	{
 		// Drive torque is applied only below 350 deg/s of wheel spin. Above that, angular drag 5
 		// brakes the wheels. For example, currentSpeed 10 on a wheel of radius 0.5 gives -2 * (10
@@ -898,7 +898,7 @@ public class DiggerMove : MonoBehaviour
 	}
 
 
-	private IEnumerator StartHandbrik()
+	private IEnumerator StartHandbrake()
 	{
 		yield return new WaitForSeconds(0.8f);
 		isHandable = false;

@@ -23,9 +23,9 @@ public class DragMenus : MonoBehaviour {
 
 	}
 
-	void OnDrag (Vector2 delat) {
+	void OnDrag (Vector2 delta) {
 		// Drag delta is scaled by 0.016 to turn input movement into world units; y and z are kept.
-		TempV3.x = transform.position.x + delat.x * 0.016f;
+		TempV3.x = transform.position.x + delta.x * 0.016f;
 		TempV3.y = transform.position.y;
 		TempV3.z = transform.position.z;
 		transform.position = TempV3;

@@ -15,7 +15,7 @@ public class DragonflyEvent : MonoBehaviour
     public float F_FlyAroundMaxY;
     public float F_FlyAroundMinY;
     private bool isChange;
-    private Vector3 v3_tagert;
+    private Vector3 v3_target;
     private float F_targetX;
     private float F_targetY;
     private int X;
@@ -82,8 +82,8 @@ public class DragonflyEvent : MonoBehaviour
         if (transform.localPosition.y < F_FlyAroundMinY + 3) { Y = 3; }
         F_targetX = transform.localPosition.x + X;
         F_targetY = transform.localPosition.y + Y;
-        v3_tagert = new Vector3(F_targetX, F_targetY, 0);
-        TweenPosition.Begin(gameObject,0.2f,v3_tagert);
+        v3_target = new Vector3(F_targetX, F_targetY, 0);
+        TweenPosition.Begin(gameObject,0.2f,v3_target);
         // Drifting pauses for the 0.2 s tween.
         isChange = true;
         StartCoroutine(IE_MoveTime());

@@ -4,7 +4,7 @@ using System.Collections;
 /// Breaks the ore open once enough of its child colliders are gone, then grows the gem inside.
 /// </summary>
 public class GemsOreEvent : MonoBehaviour {
-    GameObject G_Gmes;
+    GameObject G_Gems;
     GameObject G_Car;
     public GameObject[] G_GemsColliderArray;
     [HideInInspector]
@@ -18,7 +18,7 @@ public class GemsOreEvent : MonoBehaviour {
         for (int i = 0; i < G_GemsColliderArray.Length; i++) {
             colliderCount = colliderCount + G_GemsColliderArray[i].transform.childCount;
         }
-        G_Gmes = Gem_Transform.GetChild(0).gameObject;
+        G_Gems = Gem_Transform.GetChild(0).gameObject;
         G_Car = GameObject.Find("Car");
     }
 
@@ -51,7 +51,7 @@ public class GemsOreEvent : MonoBehaviour {
         }
         yield return new WaitForSeconds(0.2f);
         App.MgrAudio.Play("gem_big",false,1,1);
-        G_Gmes.GetComponent<TweenScale>().enabled = true;
+        G_Gems.GetComponent<TweenScale>().enabled = true;
     }
 
     /// <summary>
@@ -60,6 +60,6 @@ public class GemsOreEvent : MonoBehaviour {
     public void ChangeState() {
         G_Car.GetComponent<DiggerMove>()._state = DiggerMove.PlayerStates.Idle;
         G_Car.GetComponent<DiggerMove>()._ControllerState = DiggerMove.ControllerStates.NoneController;
-        G_Gmes.SetActive(false);
+        G_Gems.SetActive(false);
     }
 }

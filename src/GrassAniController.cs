@@ -37,11 +37,11 @@ public class GrassAniController : MonoBehaviour
 		if (isOpen) {
 			// Integer overload: whole seconds from 2 to 7.
 			F_RandomTime = Random.Range(2,8);
-			StartCoroutine(IE_RangomTime());
+			StartCoroutine(IE_RandomTime());
 		}		
 	}	
 	
-	IEnumerator IE_RangomTime()
+	IEnumerator IE_RandomTime()
 	{
 		yield return new WaitForSeconds(F_RandomTime);
 		App.MgrAudio.MultPlay("flower_open", 1f, 1f); //鲜花打开音效

@@ -75,7 +75,7 @@ public class LeftWheelsCollider : MonoBehaviour {
 		if(LeftWheels.GetComponent<SpriteRenderer>().sprite != null && RightWheels.GetComponent<SpriteRenderer>().sprite != null){	
 			Sc_MenusChangeTools.tools = MenusChangeTools.Tool.BigArm;
 			Sc_MenusChangeTools.isMove = true;
-			CursorPosition.cusorCount ++;
+			CursorPosition.cursorCount ++;
 		}
 	}
 

@@ -36,7 +36,7 @@ public class MenusBodyDragEvent : MonoBehaviour {
 			}
 		}else{
 			// Snapping needs a part detected by DiggerDemoSelect and isOpen set.
-			if(DiggerDemoSelect.otherGameObjcet != null && DiggerDemoSelect.isOpen){
+			if(DiggerDemoSelect.otherGameObject != null && DiggerDemoSelect.isOpen){
 				if(DiggerDemoSelect.colliderDistance < 2){
 					if(bodyPayState == BodyPayState.Free){
 						DiggerDemoSelect.startInstall = true;

@@ -80,7 +80,7 @@ public class RightWheelsCollider : MonoBehaviour {
 		{
 			Sc_MenusChangeTools.tools = MenusChangeTools.Tool.BigArm;
 			Sc_MenusChangeTools.isMove = true;
-			CursorPosition.cusorCount ++;
+			CursorPosition.cursorCount ++;
 		}
 	}
 

@@ -68,7 +68,7 @@ public class SmallArmCollider : MonoBehaviour
 		transform.GetComponent<SpriteRenderer>().sprite = smallArmOther.transform.GetComponent<SpriteRenderer>().sprite; //赋值吊臂
 		App.MgrData.C_SaveCarInfo.carSmallArmName = smallArmOther.name; //保存吊臂
 		smallArmOther.transform.gameObject.SetActive(false);
-		CursorPosition.cusorCount ++; //手指更新坐标
+		CursorPosition.cursorCount ++; //手指更新坐标
 		IsDrag.IsDraging = false; //是否继续拖拽零件
 		Sc_MenusChangeTools.tools = MenusChangeTools.Tool.TopTool; //更换选择菜单				
 		Sc_MenusChangeTools.isMove = true; //是否切换到当前菜单

@@ -35,7 +35,7 @@ public class SpringBridgeEvent : MonoBehaviour {
 				// A fast-spinning car gets 12000 instead of 5000 upward force.
 				if (car.GetComponent<DiggerMove>().angularVelocity <= -250f || 
 				    car.GetComponent<DiggerMove>().angularVelocity >= 250f) {
-					// Rotation is frozen during the launch and unfrozen by IE_TimeDalty 2 s later.
+					// Rotation is frozen during the launch and unfrozen by IE_TimeDelay 2 s later.
 					car_body.rigidbody2D.fixedAngle = true;
 					car_body.rigidbody2D.AddForce(Vector2.up * speed * 12000);
 					car_body.rigidbody2D.AddForce(Vector2.right * speed * 5000);
@@ -53,7 +53,7 @@ public class SpringBridgeEvent : MonoBehaviour {
 				iTween.scaleTo(left, 0.5f, 0, new Vector3(1,1,1));
 				iTween.scaleTo(right, 0.5f, 0, new Vector3(1,1,1));
 				iTween.moveTo(bridge, 0.5f, 0, new Vector3(bridge.transform.localPosition.x, -1.02f, bridge.transform.localPosition.z));
-				StartCoroutine(IE_TimeDalty());
+				StartCoroutine(IE_TimeDelay());
 				count ++;
 			}			
 		}
@@ -73,7 +73,7 @@ public class SpringBridgeEvent : MonoBehaviour {
 		}
 	}
 
-    IEnumerator IE_TimeDalty()
+    IEnumerator IE_TimeDelay()
     {
         yield return new WaitForSeconds(2);
         car_body.rigidbody2D.fixedAngle = false;

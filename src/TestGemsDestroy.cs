@@ -60,7 +60,7 @@ public class TestGemsDestroy : MonoBehaviour {
             // it without resetting it.
             if (F_Temptime >= F_DestroyTime)
             {
-                SelecteGemsCollider();
+                SelectGemsCollider();
 
                 // Children are taken in order, first active one first. Once the last child is
                 // inactive, every gem in this group is gone, so its collider is turned off.
@@ -100,7 +100,7 @@ public class TestGemsDestroy : MonoBehaviour {
     /// For collider 02 or 03, group 0 takes priority while its collider is still enabled. An
     /// unlisted collider name leaves G_Gems unchanged, and null if it was never set.
     /// </summary>
-    void SelecteGemsCollider()
+    void SelectGemsCollider()
     {
         switch (G_Car.GetComponent<DiggerMove>().S_GemsCollider.name)
         {

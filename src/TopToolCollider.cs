@@ -58,7 +58,7 @@ public class TopToolCollider : MonoBehaviour
 		topToolOther.SetActive(false); //关闭零件
 		// WaitTimeAni picks this up on its next Update and, after about 8 s, loads the next scene.
 		WaitTimeAni.isStartCoroutine = true; //显示等待时间动画
-		CursorPosition.cusorCount ++; //手指更新坐标
+		CursorPosition.cursorCount ++; //手指更新坐标
 		Sc_MenusChangeTools.tools = MenusChangeTools.Tool.Eixt; //更换选择菜单				
 		Sc_MenusChangeTools.isMove = true; //是否切换到当前菜单	
 		DiggerDemoSelect.isChangeCenterOfMass = true; //是否改变重心

@@ -11,11 +11,11 @@ public class VioltStopPosition : MonoBehaviour {
 
     public string LevelName;
 
-    private Camera mianCamera;
+    private Camera mainCamera;
     private TruckEvent Sc_TruckEvent;
 
 	void Start () {
-        mianCamera = Camera.main;
+        mainCamera = Camera.main;
         Sc_DiggerMove = GameObject.Find("Car").GetComponent<DiggerMove>();
         Sc_TruckEvent = GameObject.Find("truck_body").GetComponent<TruckEvent>();
 	}
@@ -55,8 +55,8 @@ public class VioltStopPosition : MonoBehaviour {
             yield return new WaitForSeconds(5);
         }
 
-        mianCamera.GetComponent<SmothFllowCar>().isOpenControllerCamera = false;
-        iTween.moveTo(mianCamera.gameObject, 2, 0, new Vector3(CameraMoveTargetPosX, mianCamera.transform.position.y, mianCamera.transform.position.z));
+        mainCamera.GetComponent<SmothFllowCar>().isOpenControllerCamera = false;
+        iTween.moveTo(mainCamera.gameObject, 2, 0, new Vector3(CameraMoveTargetPosX, mainCamera.transform.position.y, mainCamera.transform.position.z));
 
         yield return new WaitForSeconds(2.5f);
 
@@ -81,7 +81,7 @@ public class VioltStopPosition : MonoBehaviour {
         Sc_TruckEvent.isStartMove = true;
 
         //播放动画
-        T_PlayerCheerAniPos.position = new Vector3(mianCamera.transform.position.x, mianCamera.transform.position.y, T_PlayerCheerAniPos.position.z);
+        T_PlayerCheerAniPos.position = new Vector3(mainCamera.transform.position.x, mainCamera.transform.position.y, T_PlayerCheerAniPos.position.z);
         T_PlayerCheerAniPos.gameObject.SetActive(true);
 
         T_TweenAlpha.enabled = true;

@@ -137,7 +137,7 @@ public class Water : MonoBehaviour
         Init();
 
         // This removes every child of the water, not only earlier triggers.
-        DestroyColiders();
+        DestroyColliders();
 
         float left = this._BoxCollider2D.center.x - this._BoxCollider2D.size.x * 0.5f;
         float width = this._BoxCollider2D.size.x;
@@ -238,7 +238,7 @@ public class Water : MonoBehaviour
         filter.mesh = mesh;
     }
 
-    void DestroyColiders()
+    void DestroyColliders()
     {
         while (transform.childCount > 0)
         {

@@ -17,7 +17,7 @@ public class AssemblyTests : GameTest
 		{
 			s.Drop(part, socket);
 			Assert.False(part.activeSelf);
-			Assert.Equal(hint, CursorPosition.cusorCount);
+			Assert.Equal(hint, CursorPosition.cursorCount);
 			if (part != s.Tool) Host.Run(3.6f);
 			if (next != "") Assert.Equal(Vector3.zero, s.Conveyor.transform.Find(next).position);
 		}
