@@ -76,10 +76,10 @@ public class BigArmCollider : MonoBehaviour
     }
     private void InitPartEffect()
     {
-        GameObject temp1 = Instantiate(G_PartEffect, transform.position, Quaternion.identity) as GameObject;
+        GameObject go = Instantiate(G_PartEffect, transform.position, Quaternion.identity) as GameObject;
         // Drawn behind the parts, and destroyed after 2 seconds.
-        temp1.GetComponent<SpriteRenderer>().sortingOrder = -25;
-        temp1.SetActive(true);
-        Destroy(temp1, 2f);
+        go.GetComponent<SpriteRenderer>().sortingOrder = -25;
+        go.SetActive(true);
+        Destroy(go, 2f);
     }
 }

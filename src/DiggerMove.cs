@@ -88,7 +88,7 @@ public class DiggerMove : MonoBehaviour
 
 	private float DelayTime = 5;
 
-	private Vector2 v2 = Vector2.zero;
+	private Vector2 m_carScreenPos = Vector2.zero;
 	private Vector2 m_fingerPos = Vector2.zero;
 
 	private GameObject G_Tools;
@@ -257,7 +257,7 @@ public class DiggerMove : MonoBehaviour
 	{
 		// The car's screen position is stored next to the finger position. DiggerControllerInfo
 		// compares their x values to pick the direction.
-		v2 = Camera.main.WorldToScreenPoint(G_CarBody.transform.position);
+		m_carScreenPos = Camera.main.WorldToScreenPoint(G_CarBody.transform.position);
 		m_fingerPos = fingerPos;
 
 		if (isStartController)
@@ -683,8 +683,8 @@ public class DiggerMove : MonoBehaviour
 			// If the heap is 5 or more units away vertically, the car cannot reach it. The trip is
 			// cancelled, the heap goes back to its animation, and Home is shown again; the car and Home
 			// take touches again at once.
-			float F_Juli = Mathf.Abs(v3_GemsPos.y - G_CarBody.transform.position.y);
-			if (F_Juli >= 5)
+			float distanceY = Mathf.Abs(v3_GemsPos.y - G_CarBody.transform.position.y);
+			if (distanceY >= 5)
 			{
 				B_IsStartMove = false;
 				_ControllerState = ControllerStates.InertiaController;
@@ -877,7 +877,7 @@ public class DiggerMove : MonoBehaviour
 				// If the finger is left of the car on screen, the car drives left, otherwise
 				// right. Switching from one side to the other sets isHandable so that CarHandbrake
 				// can check for a skid.
-				if (v2.x > m_fingerPos.x)
+				if (m_carScreenPos.x > m_fingerPos.x)
 				{
 					if (isRight)
 						isHandable = true;

@@ -16,7 +16,7 @@ public class GemsAnimation : MonoBehaviour {
     Transform _transform;
     SpriteRenderer _Sprite;
     Transform _Up, _Down;
-    Transform _trackTransform;
+    Transform _truckTransform;
     SpriteRenderer _UpSprite, _DownSprite;
     void Start()
     {
@@ -25,7 +25,7 @@ public class GemsAnimation : MonoBehaviour {
         _UpSprite = _Up.GetComponent<SpriteRenderer>();
         _Down = this.transform.GetChild(1).transform;
         _DownSprite = _Down.GetComponent<SpriteRenderer>();
-        _trackTransform = GameObject.Find("truck_body").transform;
+        _truckTransform = GameObject.Find("truck_body").transform;
 
     }
 
@@ -97,6 +97,6 @@ public class GemsAnimation : MonoBehaviour {
             newGem.transform.rigidbody2D.AddForce(Vector2.right * Time.deltaTime * randomSpeed);
 
             // The gem is parented to the truck body so it travels with the truck once it lands.
-            newGem.transform.parent = _trackTransform;
+            newGem.transform.parent = _truckTransform;
     }
 }

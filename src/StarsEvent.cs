@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class StarsEvent : MonoBehaviour {
     private Animator _animator;
-    private CircleCollider2D PC;
+    private CircleCollider2D _collider;
 
 	/// <summary>
 	/// The animator runs only while the star is on screen, to spare animation work for unseen
@@ -12,7 +12,7 @@ public class StarsEvent : MonoBehaviour {
         _animator = transform.GetComponent<Animator>();
         //默认不播放动画
         _animator.enabled = false;
-        PC = transform.GetComponent<CircleCollider2D>();
+        _collider = transform.GetComponent<CircleCollider2D>();
 
         VisibleEvent.Get(gameObject).Event_BecameInvisible += () =>
         {
@@ -36,7 +36,7 @@ public class StarsEvent : MonoBehaviour {
             transform.GetChild(0).gameObject.SetActive(false);
             _animator.Play("Stars_Up");
             App.MgrAudio.MultPlay("coin_magic", 1f, 1f);
-            PC.enabled = false;
+            _collider.enabled = false;
             Destroy(transform.parent.gameObject, 1f);
         }
     }

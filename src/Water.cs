@@ -265,13 +265,13 @@ public class Water : MonoBehaviour
     /// </summary>
     void BufferEdge()
     {
-        int num = 6;
+        int fadeCount = 6;
 
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < fadeCount; i++)
         {
-            m_NodeYs[i] = (m_NodeYs[i] - this.m_Top) * (i / (float)num) + this.m_Top;
+            m_NodeYs[i] = (m_NodeYs[i] - this.m_Top) * (i / (float)fadeCount) + this.m_Top;
             int j = this._NodeCount - i - 1;
-            m_NodeYs[j] = (m_NodeYs[j] - this.m_Top) * (i / (float)num) + this.m_Top;
+            m_NodeYs[j] = (m_NodeYs[j] - this.m_Top) * (i / (float)fadeCount) + this.m_Top;
         }
     }
 
@@ -281,16 +281,16 @@ public class Water : MonoBehaviour
         {
             // Columns between pulses, e.g. 21 nodes and 3 waves give 7, so pulses hit c, c+7 and
             // c+14.
-            int _wavenum = this._NodeCount / m_IdleWaveNum;
+            int waveSpacing = this._NodeCount / m_IdleWaveNum;
             this._IdleForces = new float[this._NodeCount];
 
-            this._IdleWaveCounter = Mathf.MoveTowards(this._IdleWaveCounter, _wavenum - 1, Time.fixedDeltaTime * this.m_IdleWavesSpeed);
+            this._IdleWaveCounter = Mathf.MoveTowards(this._IdleWaveCounter, waveSpacing - 1, Time.fixedDeltaTime * this.m_IdleWavesSpeed);
             // A pulse is applied only when the counter enters a new whole column, not every step.
             if ((int)(this._IdleWaveCounter) != this._LastIdleWaveColumn)
             {
                 for (int i = 0; i < this.m_IdleWaveNum; i++)
                 {
-                    int s = (int)this._IdleWaveCounter + i * _wavenum;
+                    int s = (int)this._IdleWaveCounter + i * waveSpacing;
                     // Because acceleration is the negated sum, this adds m_IdleWaveForce to the
                     // node's upward acceleration.
                     this._IdleForces[s] -= this.m_IdleWaveForce;
@@ -298,55 +298,55 @@ public class Water : MonoBehaviour
                 this._LastIdleWaveColumn = (int)this._IdleWaveCounter;
             }
 
-            if (this._IdleWaveCounter == _wavenum - 1)
+            if (this._IdleWaveCounter == waveSpacing - 1)
             {
                 this._IdleWaveCounter = 0;
             }
         }
 
-        for (int num = 0; num < this.m_NodeXs.Length; num++)
+        for (int i = 0; i < this.m_NodeXs.Length; i++)
         {
             // The spring pulls toward m_Top and the damping opposes velocity.
-            float a = this.m_Tension * (this.m_NodeYs[num] - this.m_Top) + this.m_Velocities[num] * this.m_Damping;
+            float a = this.m_Tension * (this.m_NodeYs[i] - this.m_Top) + this.m_Velocities[i] * this.m_Damping;
 
-            a += this._IdleForces[num];
+            a += this._IdleForces[i];
 
-            this.m_Accelerations[num] = -a;
+            this.m_Accelerations[i] = -a;
             // Height moves by the old velocity before the new acceleration is added.
-            this.m_NodeYs[num] += this.m_Velocities[num];
-            this.m_Velocities[num] += this.m_Accelerations[num];
+            this.m_NodeYs[i] += this.m_Velocities[i];
+            this.m_Velocities[i] += this.m_Accelerations[i];
         }
 
-        float[] buffer = new float[this.m_NodeXs.Length];
-        float[] buffer2 = new float[this.m_NodeXs.Length];
+        float[] leftDeltas = new float[this.m_NodeXs.Length];
+        float[] rightDeltas = new float[this.m_NodeXs.Length];
         // There are eight spreading passes per step. Height changes are buffered and applied after
         // each sweep, so every difference in a sweep uses the same heights.
-        for (int num2 = 0; num2 < 8; num2++)
+        for (int pass = 0; pass < 8; pass++)
         {
-            for (int num = 0; num < this.m_NodeXs.Length; num++)
+            for (int i = 0; i < this.m_NodeXs.Length; i++)
             {
-                if (num > 0)
+                if (i > 0)
                 {
-                    buffer[num] = this.m_Spread * (this.m_NodeYs[num] - this.m_NodeYs[num - 1]);
-                    this.m_Velocities[num - 1] += buffer[num];
+                    leftDeltas[i] = this.m_Spread * (this.m_NodeYs[i] - this.m_NodeYs[i - 1]);
+                    this.m_Velocities[i - 1] += leftDeltas[i];
 
                 }
-                if (num < this.m_NodeXs.Length - 1)
+                if (i < this.m_NodeXs.Length - 1)
                 {
-                    buffer2[num] = this.m_Spread * (this.m_NodeYs[num] - this.m_NodeYs[num + 1]);
-                    this.m_Velocities[num + 1] += buffer2[num];
+                    rightDeltas[i] = this.m_Spread * (this.m_NodeYs[i] - this.m_NodeYs[i + 1]);
+                    this.m_Velocities[i + 1] += rightDeltas[i];
                 }
             }
              
-            for (int num = 0; num < this.m_NodeXs.Length; num++)
+            for (int i = 0; i < this.m_NodeXs.Length; i++)
             {
-                if (num > 0)
+                if (i > 0)
                 {
-                    this.m_NodeYs[num - 1] += buffer[num];
+                    this.m_NodeYs[i - 1] += leftDeltas[i];
                 }
-                if (num < this.m_NodeXs.Length - 1)
+                if (i < this.m_NodeXs.Length - 1)
                 {
-                    this.m_NodeYs[num + 1] += buffer2[num];
+                    this.m_NodeYs[i + 1] += rightDeltas[i];
                 }
             }
         }
