@@ -82,8 +82,7 @@ public class AdView : MonoBehaviour {
                 if (i == w.AppID)
                 {
                     GameObject adItem = NGUITools.AddChild(_MoveView, _AdItem);
-                    AdItem cs = adItem.GetComponent<AdItem>();
-                    cs.Init(w);
+                    adItem.GetComponent<AdItem>().Init(w);
                     // Chinese and English images can differ in height, so the offset must use the
                     // one that will be shown.
                     if (Application.systemLanguage == SystemLanguage.ChineseSimplified)

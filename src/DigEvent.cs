@@ -364,8 +364,7 @@ public class DigEvent : MonoBehaviour {
 		}
 		
 		m_Home.SetActive(true);
-		Home HomeScp = m_Home.GetComponent<Home>();
-		HomeScp.ShowLock();
+		m_Home.GetComponent<Home>().ShowLock();
 
 		// The Home collider is enabled only 0.45 s after the home screen is shown.
 		yield return new WaitForSeconds(0.45f);

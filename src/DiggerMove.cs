@@ -695,8 +695,7 @@ public class DiggerMove : MonoBehaviour
 
 				m_Home.SetActive(true);
 				m_Home.GetComponent<Collider2D>().enabled = true;
-				Home home = m_Home.GetComponent<Home>();
-				home.ShowLock();
+				m_Home.GetComponent<Home>().ShowLock();
 				TweenScale.Begin(m_BackButton, 0.3f, new Vector3(0, 0, 0));
 				m_BackButtonCo.enabled = false;
 			}
@@ -761,8 +760,7 @@ public class DiggerMove : MonoBehaviour
 						wheels[i].rigidbody2D.fixedAngle = true;
 					}
 					m_SmothFollow.isOpenControllerCamera = false;
-					Vector3 m_TargetPos = new Vector3(m_DigEvent.transform.position.x, m_DigEvent.transform.position.y, -8);
-					TweenPosition.Begin(Camera.main.gameObject, 0.5f, m_TargetPos);
+					TweenPosition.Begin(Camera.main.gameObject, 0.5f, new Vector3(m_DigEvent.transform.position.x, m_DigEvent.transform.position.y, -8));
 					TweenScale.Begin(m_BackButton, 0.3f, new Vector3(1, 1, 1));
 					App.MgrTool.TweenShake(m_BackButton, 0.3f);
 					StartCoroutine(IE_ChangeCameraVision());

@@ -65,7 +65,7 @@ public class GemsAnimation : MonoBehaviour {
             // Children 0 and 1 are the two halves, so gems start at index 2; gemCount must never
             // exceed childCount minus 2.
             GameObject newGem = _transform.GetChild(gemCount + 1).gameObject;
-            _Sprite = (SpriteRenderer)newGem.GetComponent<SpriteRenderer>();
+            _Sprite = newGem.GetComponent<SpriteRenderer>();
             _Sprite.enabled = true;
             _Sprite.sortingOrder = -1;
             // The gem spawns at whichever half is lower.

@@ -40,7 +40,7 @@ public class MenusSmallDragEvent : MonoBehaviour {
 					return;
 				}
 				iTween.scaleTo(gameObject, 0.5f, 0, new Vector3(1.2f, 1.2f, 1.2f), iTween.EasingType.linear);
-				(_SmallArm.transform.GetComponent< SpriteRenderer>()).sortingOrder = 80;
+				_SmallArm.transform.GetComponent<SpriteRenderer>().sortingOrder = 80;
 				_SmallArm.transform.GetComponent< MenusStateController>().toolState = MenusStateController.ToolStates.NormalAniState;
 			}
 		}

@@ -29,7 +29,7 @@ public class MenusStateController : MonoBehaviour {
 
 	private GameObject _DragGo;
 	void Start () {
-		_DragGo = (transform).gameObject;
+		_DragGo = transform.gameObject;
 		_StartScale = transform.localScale;
 		_StartPos = transform.localPosition;
 	}
@@ -53,32 +53,32 @@ public class MenusStateController : MonoBehaviour {
 		{
 			case ToolStates.NormalState:
 					
-				(_DragGo.transform.GetComponent<SpriteRenderer>()).sortingOrder = 0;
+				_DragGo.transform.GetComponent<SpriteRenderer>().sortingOrder = 0;
 
 				// Children render just above the part (1) or, for a second child and its child,
 				// just behind it (-1).
 				if(_DragGo.transform.childCount == 1)
 				{
-					(_DragGo.transform.GetChild(0).transform.GetComponent<SpriteRenderer>()).sortingOrder = 1;
+					_DragGo.transform.GetChild(0).transform.GetComponent<SpriteRenderer>().sortingOrder = 1;
 				}
 
 				if(_DragGo.transform.childCount == 2 )
 				{
-					(_DragGo.transform.GetChild(0).transform.GetComponent<SpriteRenderer>()).sortingOrder = 1;
-					(_DragGo.transform.GetChild(1).transform.GetComponent<SpriteRenderer>()).sortingOrder = -1;
+					_DragGo.transform.GetChild(0).transform.GetComponent<SpriteRenderer>().sortingOrder = 1;
+					_DragGo.transform.GetChild(1).transform.GetComponent<SpriteRenderer>().sortingOrder = -1;
 					if(_DragGo.transform.GetChild(1).childCount > 0)
 					{
-						(_DragGo.transform.GetChild(1).transform.GetChild(0).transform.GetComponent<SpriteRenderer>()).sortingOrder = -1;
+						_DragGo.transform.GetChild(1).transform.GetChild(0).transform.GetComponent<SpriteRenderer>().sortingOrder = -1;
 					}
 				}
 
 				// Wheels override this with 8 and 10 so they draw above parts sorted near 0.
 				if(_DragGo.transform.tag == "Wheel" )
 				{
-					(_DragGo.transform.GetComponent<SpriteRenderer>()).sortingOrder = 8;
+					_DragGo.transform.GetComponent<SpriteRenderer>().sortingOrder = 8;
 					if(_DragGo.transform.childCount == 1)
 					{
-						(_DragGo.transform.GetChild(0).transform.GetComponent<SpriteRenderer>()).sortingOrder = 10;
+						_DragGo.transform.GetChild(0).transform.GetComponent<SpriteRenderer>().sortingOrder = 10;
 					}
 				}
 
@@ -92,18 +92,18 @@ public class MenusStateController : MonoBehaviour {
 			// While held, sorting is raised to around 80, keeping the part's children in the same
 			// order above and below it.
 			case ToolStates.NormalAniState:
-				(_DragGo.transform.GetComponent<SpriteRenderer>()).sortingOrder = 80;
+				_DragGo.transform.GetComponent<SpriteRenderer>().sortingOrder = 80;
 				if(_DragGo.transform.childCount == 1)
 				{
-					(_DragGo.transform.GetChild(0).transform.GetComponent<SpriteRenderer>()).sortingOrder = 81;
+					_DragGo.transform.GetChild(0).transform.GetComponent<SpriteRenderer>().sortingOrder = 81;
 				}else if(_DragGo.transform.childCount == 2 )
 				{
-					(_DragGo.transform.GetChild(0).transform.GetComponent<SpriteRenderer>()).sortingOrder = 81;
-					(_DragGo.transform.GetChild(1).transform.GetComponent<SpriteRenderer>()).sortingOrder = 79;
+					_DragGo.transform.GetChild(0).transform.GetComponent<SpriteRenderer>().sortingOrder = 81;
+					_DragGo.transform.GetChild(1).transform.GetComponent<SpriteRenderer>().sortingOrder = 79;
 					
 					if(_DragGo.transform.GetChild(1).childCount == 1)
 					{
-						(_DragGo.transform.GetChild(1).transform.GetChild(0).transform.GetComponent<SpriteRenderer>()).sortingOrder = 79;
+						_DragGo.transform.GetChild(1).transform.GetChild(0).transform.GetComponent<SpriteRenderer>().sortingOrder = 79;
 					}
 
 				}
@@ -126,12 +126,12 @@ public class MenusStateController : MonoBehaviour {
 						if(_DragGo.transform.tag == "Wheel" )
 						{
 
-							(_DragGo.transform.GetComponent<SpriteRenderer>()).sortingOrder = 8;
-							(_DragGo.transform.parent.GetChild(1)).gameObject.SetActive(true);
+							_DragGo.transform.GetComponent<SpriteRenderer>().sortingOrder = 8;
+							_DragGo.transform.parent.GetChild(1).gameObject.SetActive(true);
 
 							if(_DragGo.transform.childCount == 1)
 							{
-								(_DragGo.transform.GetChild(0).transform.GetComponent<SpriteRenderer>()).sortingOrder = 10;
+								_DragGo.transform.GetChild(0).transform.GetComponent<SpriteRenderer>().sortingOrder = 10;
 							}
 						}
 					}

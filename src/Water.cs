@@ -165,7 +165,7 @@ public class Water : MonoBehaviour
 
         this.m_Vectors = new Vector3[_NodeCount * 2];
 
-        float uvstep = 1f / (m_EdgeCount);
+        float uvstep = 1f / m_EdgeCount;
 
         Vector2[] uvs = new Vector2[_NodeCount * 2];
 
@@ -186,13 +186,11 @@ public class Water : MonoBehaviour
                 float b = this._BoxCollider2D.size.y;
                 float x;
                 float y;
-                float yy;
                 for (int i = 0; i < _NodeCount; i++)
                 {
-                    x = width * i / (float)m_EdgeCount - 0.5f * width;
+                    x = width * i / m_EdgeCount - 0.5f * width;
                     y = -Mathf.Sqrt(Mathf.Pow(b, 2) - Mathf.Pow(x * b / a , 2));
-                    yy = m_Top + y;
-                    m_Bottoms[i] = yy;
+                    m_Bottoms[i] = m_Top + y;
                 }
                 break;
         }
@@ -234,8 +232,7 @@ public class Water : MonoBehaviour
         mesh.vertices = this.m_Vectors;
         mesh.uv = uvs;
         mesh.triangles = indexs;
-        MeshFilter filter = this.GetComponent<MeshFilter>();
-        filter.mesh = mesh;
+        this.GetComponent<MeshFilter>().mesh = mesh;
     }
 
     void DestroyColliders()
