@@ -30,36 +30,36 @@ public class FingerGestures
 	public static readonly List<Finger> Touches = new List<Finger>();
 
 	// Host: finger comes down at pos (screen pixels).
-	public static void FingerDown(int finger, Vector2 pos)
+	public static void FingerDown(int fingerIndex, Vector2 pos)
 	{
 		Finger f = new Finger();
-		f.Index = finger;
+		f.Index = fingerIndex;
 		f.Position = pos;
 		f.DownTime = Time.time;
 		Touches.Add(f);
-		if (finger == 0) Input.mousePosition = pos;
-		if (OnFingerDown != null) OnFingerDown(finger, pos);
+		if (fingerIndex == 0) Input.mousePosition = pos;
+		if (OnFingerDown != null) OnFingerDown(fingerIndex, pos);
 	}
 
 	// Host: a finger that is down moves to pos.
-	public static void FingerMove(int finger, Vector2 pos)
+	public static void FingerMove(int fingerIndex, Vector2 pos)
 	{
-		Finger f = Touches.Find(t => t.Index == finger);
+		Finger f = Touches.Find(t => t.Index == fingerIndex);
 		Vector2 delta = pos - f.Position;
 		f.Position = pos;
 		if (delta != Vector2.zero) f.Moved = true;
-		if (finger == 0) Input.mousePosition = pos;
-		if (OnFingerDragMove != null) OnFingerDragMove(finger, pos, delta);
+		if (fingerIndex == 0) Input.mousePosition = pos;
+		if (OnFingerDragMove != null) OnFingerDragMove(fingerIndex, pos, delta);
 	}
 
 	// Host: a finger that is down lifts at pos. It has left Touches when OnFingerUp is raised
 	// (DiggerMove hands steering to the finger still down when Touches.Count is 1).
-	public static void FingerUp(int finger, Vector2 pos)
+	public static void FingerUp(int fingerIndex, Vector2 pos)
 	{
-		Finger f = Touches.Find(t => t.Index == finger);
+		Finger f = Touches.Find(t => t.Index == fingerIndex);
 		Touches.Remove(f);
-		if (finger == 0) Input.mousePosition = pos;
-		if (OnFingerUp != null) OnFingerUp(finger, pos, Time.time - f.DownTime);
+		if (fingerIndex == 0) Input.mousePosition = pos;
+		if (OnFingerUp != null) OnFingerUp(fingerIndex, pos, Time.time - f.DownTime);
 		if (!f.Moved && OnTap != null) OnTap(pos, 1);
 	}
 
