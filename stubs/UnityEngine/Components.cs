@@ -14,7 +14,6 @@ namespace UnityEngine
 		public int sortingLayerID { get; set; }
 		public string sortingLayerName { get; set; } = "Default";
 		public Material[] sharedMaterials { get; set; } = new Material[0];
-		public Material material { get { return sharedMaterials.Length > 0 ? sharedMaterials[0] : null; } set { sharedMaterials = new[] { value }; } }
 		/// <summary>Set by the host, as a camera would see it; a change sends OnBecameVisible/OnBecameInvisible.</summary>
 		public bool isVisible
 		{
@@ -219,13 +218,12 @@ namespace UnityEngine
 
 	public class ParticleSystemRenderer : Renderer { }
 
-	/// <summary>Emits nothing: it only knows whether it is playing (for duration + startLifetime, unless looping).</summary>
+	/// <summary>Emits nothing: it only knows whether it is playing (for duration + startLifetime).</summary>
 	[RequireComponent(typeof(ParticleSystemRenderer))]
 	public class ParticleSystem : Component
 	{
 		bool m_Playing;
 		double m_Start;
-		public bool loop { get; set; }
 		public float duration { get; set; } = 1;
 		public float emissionRate { get; set; } = 10;
 		public bool enableEmission { get; set; } = true;
@@ -234,7 +232,7 @@ namespace UnityEngine
 		public float startSize { get; set; } = 1;
 		public float startSpeed { get; set; } = 5;
 		public void Play() { m_Playing = true; m_Start = Host.s_Time; }
-		public bool isPlaying { get { return m_Playing && (loop || Host.s_Time - m_Start < duration + startLifetime); } }
+		public bool isPlaying { get { return m_Playing && Host.s_Time - m_Start < duration + startLifetime; } }
 		public bool isStopped { get { return !isPlaying; } }
 	}
 }

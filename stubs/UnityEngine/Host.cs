@@ -23,7 +23,7 @@ namespace UnityEngine
 		internal static readonly Dictionary<string, Texture2D> s_Textures = new Dictionary<string, Texture2D>();
 		static readonly List<Component> s_Deferred = new List<Component>();
 		static readonly Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
-		static int s_Building;
+		static int s_BuildDepth;
 		internal static double s_Time, s_FixedTime;
 		internal static int s_Frame;
 		internal static bool s_InFixed;
@@ -43,7 +43,7 @@ namespace UnityEngine
 			s_Objects.Clear(); s_Components.Clear(); s_Destroys.Clear(); s_Routines.Clear(); s_Invokes.Clear();
 			s_Scenes.Clear(); s_Resources.Clear(); s_Bundles.Clear(); s_Textures.Clear(); s_Deferred.Clear();
 			PlayedSounds.Clear(); OpenedURLs.Clear(); LoadedLevels.Clear();
-			s_Building = 0; s_Time = 0; s_FixedTime = 0; s_Frame = 0; s_InFixed = false;
+			s_BuildDepth = 0; s_Time = 0; s_FixedTime = 0; s_Frame = 0; s_InFixed = false;
 			PlayerPrefs.DeleteAll();
 			Input.mousePosition = Vector3.zero;
 			Screen.width = 1024; Screen.height = 768;
@@ -57,10 +57,10 @@ namespace UnityEngine
 		/// so the fields it sets are there before Awake.</summary>
 		public static void Build(Action builder)
 		{
-			s_Building++;
+			s_BuildDepth++;
 			try { builder(); }
-			finally { s_Building--; }
-			if (s_Building > 0) return;
+			finally { s_BuildDepth--; }
+			if (s_BuildDepth > 0) return;
 			Component[] pending = s_Deferred.ToArray();
 			s_Deferred.Clear();
 			foreach (Component c in pending) Activated(c);
@@ -158,7 +158,7 @@ namespace UnityEngine
 		internal static void Added(Component c)
 		{
 			s_Components.Add(c);
-			if (s_Building > 0) s_Deferred.Add(c);
+			if (s_BuildDepth > 0) s_Deferred.Add(c);
 			else Activated(c);
 		}
 
@@ -166,7 +166,7 @@ namespace UnityEngine
 		internal static void Activated(Component c)
 		{
 			if (!Object.Alive(c) || !c.gameObject.Live) return;
-			if (s_Building > 0) { if (!s_Deferred.Contains(c)) s_Deferred.Add(c); return; }
+			if (s_BuildDepth > 0) { if (!s_Deferred.Contains(c)) s_Deferred.Add(c); return; }
 			if (!c.m_Awoken)
 			{
 				c.m_Awoken = true;
@@ -359,7 +359,6 @@ namespace UnityEngine
 		{
 			GameObject go = new GameObject(source.name);
 			go.tag = source.tag;
-			go.layer = source.layer;
 			go.m_ActiveSelf = source.m_ActiveSelf;
 			map[source] = go;
 			map[source.transform] = go.transform;
@@ -376,9 +375,9 @@ namespace UnityEngine
 			}
 			foreach (Transform child in source.transform.m_Children)
 			{
-				GameObject cg = CloneTree(child.gameObject, map);
-				cg.transform.m_Parent = t;
-				t.m_Children.Add(cg.transform);
+				GameObject childClone = CloneTree(child.gameObject, map);
+				childClone.transform.m_Parent = t;
+				t.m_Children.Add(childClone.transform);
 			}
 			return go;
 		}

@@ -20,10 +20,10 @@ namespace UnityEngine
 		public static implicit operator bool(Object o) { return Alive(o); }
 		public static bool operator ==(Object a, Object b)
 		{
-			bool an = ReferenceEquals(a, null), bn = ReferenceEquals(b, null);
-			if (an && bn) return true;
-			if (bn) return !Alive(a);
-			if (an) return !Alive(b);
+			bool aIsNull = ReferenceEquals(a, null), bIsNull = ReferenceEquals(b, null);
+			if (aIsNull && bIsNull) return true;
+			if (bIsNull) return !Alive(a);
+			if (aIsNull) return !Alive(b);
 			return ReferenceEquals(a, b);
 		}
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
@@ -68,7 +68,6 @@ namespace UnityEngine
 		internal void Attach(Component c) { c.m_GameObject = this; m_Components.Add(c); }
 
 		public string tag { get; set; } = "Untagged";
-		public int layer { get; set; }
 		public GameObject gameObject { get { return this; } }
 		public Transform transform { get { return m_Transform; } }
 		public bool activeSelf { get { return m_ActiveSelf; } }
@@ -232,8 +231,8 @@ namespace UnityEngine
 				if (value != null) value.m_Children.Add(this);
 				position = pos;
 				rotation = rot;
-				Vector3 ps = value == null ? Vector3.one : value.lossyScale;
-				m_LocalScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
+				Vector3 parentScale = value == null ? Vector3.one : value.lossyScale;
+				m_LocalScale = new Vector3(Div(scale.x, parentScale.x), Div(scale.y, parentScale.y), Div(scale.z, parentScale.z));
 			}
 		}
 		public Transform root { get { Transform t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
@@ -268,7 +267,7 @@ namespace UnityEngine
 			get { return m_Parent == null ? m_LocalRotation : m_Parent.rotation * m_LocalRotation; }
 			set { localRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value.Normalized(); }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+		public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 		public Vector3 lossyScale { get { return m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale); } }
 
 		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }

@@ -25,7 +25,7 @@ namespace UnityEngine
 		public static int height { get; set; } = 768;
 	}
 
-	public enum SystemLanguage { Chinese, ChineseSimplified, ChineseTraditional, English, French, German, Japanese, Korean, Spanish, Unknown }
+	public enum SystemLanguage { Chinese, ChineseSimplified, ChineseTraditional, English }
 
 	public static class Application
 	{
