@@ -10,7 +10,6 @@ public class AssemblyScene
 {
 	public GameObject Body, Body2, WheelA, WheelB, BigArm, SmallArm, Tool, Conveyor, Digger;
 	public GameObject Select, LeftWheel, RightWheel, BigArmSocket, SmallArmSocket, ToolSocket;
-	GameObject m_Effect;
 
 	public AssemblyScene(bool pay = false) { Host.Build(() => Build(pay)); }
 
@@ -58,8 +57,8 @@ public class AssemblyScene
 		cam.tag = "MainCamera";
 		cam.AddComponent<Camera>();
 		cam.AddComponent<UICamera>();
-		m_Effect = Host.Prefab("PartEffect");
-		m_Effect.AddComponent<SpriteRenderer>();
+		GameObject effect = Host.Prefab("PartEffect");
+		effect.AddComponent<SpriteRenderer>();
 		GameObject prefab = Host.Prefab("车1_Digger");
 		prefab.AddComponent<SpriteRenderer>().sprite = new Sprite("车1");
 		prefab.AddComponent<Rigidbody2D>().isKinematic = true;
@@ -85,15 +84,15 @@ public class AssemblyScene
 		LeftWheel.AddComponent<Rigidbody2D>();
 		RightWheel.AddComponent<Rigidbody2D>();
 		LeftWheelsCollider l = LeftWheel.AddComponent<LeftWheelsCollider>();
-		l.bigCursor = big; l.smallCursor = small; l.G_PartEffect = m_Effect; l.LeftWheels = LeftWheel; l.RightWheels = RightWheel;
+		l.bigCursor = big; l.smallCursor = small; l.G_PartEffect = effect; l.LeftWheels = LeftWheel; l.RightWheels = RightWheel;
 		RightWheelsCollider r = RightWheel.AddComponent<RightWheelsCollider>();
-		r.bigCursor = big; r.smallCursor = small; r.G_PartEffect = m_Effect; r.LeftWheels = LeftWheel; r.RightWheels = RightWheel;
+		r.bigCursor = big; r.smallCursor = small; r.G_PartEffect = effect; r.LeftWheels = LeftWheel; r.RightWheels = RightWheel;
 		BigArmSocket = Socket("BigArm", 1, 4);
-		BigArmSocket.AddComponent<BigArmCollider>().G_PartEffect = m_Effect;
+		BigArmSocket.AddComponent<BigArmCollider>().G_PartEffect = effect;
 		SmallArmSocket = Socket("SmallArm", 3, 5);
-		SmallArmSocket.AddComponent<SmallArmCollider>().G_PartEffect = m_Effect;
+		SmallArmSocket.AddComponent<SmallArmCollider>().G_PartEffect = effect;
 		ToolSocket = Socket("Tool", 5, 4.5f);
-		ToolSocket.AddComponent<TopToolCollider>().G_PartEffect = m_Effect;
+		ToolSocket.AddComponent<TopToolCollider>().G_PartEffect = effect;
 		Digger.AddComponent<WaitTimeAni>().G_Wheels = new[] { LeftWheel, RightWheel };
 
 		Conveyor = Obj("Conveyor_Entirety", null, 0, 0);

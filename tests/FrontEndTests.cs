@@ -338,8 +338,7 @@ public class FrontEndTests : GameTest
 	{
 		bool passed = false;
 		NumLockView gate = Gate(() => passed = true);
-		GameObject target = close ? gate._Close : Answer(gate, false);
-		UICamera.Click(target);
+		UICamera.Click(close ? gate._Close : Answer(gate, false));
 		Assert.Equal(!close, gate.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Shake"));
 		Host.Run(1);
 		Assert.False(gate);

@@ -208,9 +208,9 @@ public class TrackPieceTests : GameTest
 		Assert.Equal(1, Count("rock_crack"));
 		Host.Run(1);
 		Assert.False(g.gravels[0].activeSelf);
-		Assert.True((bool)g);
+		Assert.True(g);
 		Host.Run(1);
-		Assert.False((bool)g);
+		Assert.False(g);
 	}
 
 	[Theory]

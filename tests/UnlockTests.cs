@@ -52,25 +52,25 @@ public class UnlockTests : GameTest
 	{
 		App.MgrConfig._ExportType = type;
 		App.MgrData._Unlock = unlocked;
-		GameObject[] pair = new GameObject[3];
+		GameObject[] wheels = new GameObject[3];
 		GameObject icon = null;
 		Host.Build(() =>
 		{
 			GameObject parent = new GameObject("轮1组");
 			for (int i = 0; i < 3; i++)
 			{
-				pair[i] = new GameObject("轮1");
-				pair[i].transform.parent = parent.transform;
-				pair[i].AddComponent<SpriteRenderer>().color = grey ? Color.white : Grey;
+				wheels[i] = new GameObject("轮1");
+				wheels[i].transform.parent = parent.transform;
+				wheels[i].AddComponent<SpriteRenderer>().color = grey ? Color.white : Grey;
 			}
-			pair[2].tag = "Wheel";
+			wheels[2].tag = "Wheel";
 			icon = new GameObject("Lock");
 			icon.SetActive(!grey);
-			pair[2].AddComponent<LockState>()._lock = icon;
+			wheels[2].AddComponent<LockState>()._lock = icon;
 		});
 		Host.RunFrames(1);
 		Assert.Equal(grey, icon.activeSelf);
-		Assert.All(pair, p => Assert.Equal(grey ? Grey : Color.white, p.GetComponent<SpriteRenderer>().color));
+		Assert.All(wheels, p => Assert.Equal(grey ? Grey : Color.white, p.GetComponent<SpriteRenderer>().color));
 	}
 
 	[Theory]
