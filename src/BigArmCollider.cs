@@ -48,8 +48,8 @@ public class BigArmCollider : MonoBehaviour
             // where the socket was at contact.
             bigArmColliderDis = Vector3.Distance(bigArmOther.transform.position, digger_bigArmPos);
         }
-        // _StartInstall is set elsewhere; it is cleared inside the coroutine before its first
-        // yield, so only one starts per request.
+        // MenusBigArmDragEvent sets _StartInstall on a close drop; it is cleared inside the
+        // coroutine before its first yield, so only one starts per request.
         if (_StartInstall)
         {
             StartCoroutine(ChangeBigArmSprite());

@@ -20,7 +20,7 @@ public class BigZiDragonAniEvent : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Called from outside, with no caller shown, to play the dinosaur's sound.
+	/// An animation event calls this by name to play the dinosaur's sound.
 	/// </summary>
 	public void OnDiggerCall()
 	{

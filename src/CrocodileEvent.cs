@@ -55,7 +55,7 @@ public class CrocodileEvent : MonoBehaviour {
     }
 
     /// <summary>
-    /// Public with no callers here, so it is presumably invoked by name.
+    /// An animation event calls this by name.
     /// </summary>
     public void Crocodile_Open() {
         App.MgrAudio.Play("crocodile_open", false);

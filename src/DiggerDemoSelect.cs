@@ -110,8 +110,8 @@ public class DiggerDemoSelect : MonoBehaviour
         {
             colliderDistance = Vector3.Distance(otherGameObject.transform.position, transform.position);
 
-            // Installing works only while a body overlaps; startInstall is set elsewhere and
-            // cleared before the first yield.
+            // Installing works only while a body overlaps; MenusBodyDragEvent sets startInstall on
+            // a close drop, and it is cleared before the first yield.
             if (startInstall)
             {
                 StartCoroutine(LoadingDiggerDemo());

@@ -60,7 +60,7 @@ public class DiplodocusEvent : MonoBehaviour {
     }
 
     /// <summary>
-    /// Public with no callers here, so it is presumably invoked by name.
+    /// An animation event calls this by name.
     /// </summary>
     public void DinoAudio() {
         App.MgrAudio.Play("lambeosaurus_voice", false);
